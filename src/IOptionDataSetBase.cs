@@ -1,0 +1,4 @@
+public interface IOptionDataSetBase
+{
+	void ResetValue();
+}
