@@ -1,0 +1,7 @@
+namespace CoreSystem
+{
+	public abstract class ConditionsBase
+	{
+		public abstract bool GetConditions( int id );
+	}
+}

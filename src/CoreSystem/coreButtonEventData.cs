@@ -1,0 +1,6 @@
+namespace CoreSystem
+{
+	public class coreButtonEventData
+	{
+	}
+}

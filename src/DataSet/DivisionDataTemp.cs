@@ -1,0 +1,16 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class DivisionDataTemp
+	{
+		public string unique;
+		public int leader;
+		public int target;
+		public int[] divs;
+		public int strategy;
+		public int state;
+		public TacticalData tactics;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class EquipType
+	{
+		public int id;
+	}
+}

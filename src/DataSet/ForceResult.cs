@@ -1,0 +1,10 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class ForceResult
+	{
+		public int score;
+	}
+}

@@ -1,0 +1,9 @@
+using PhaseManager;
+
+namespace DataSet
+{
+	public class GameDatas : Singleton<GameDatas>
+	{
+		public UserData userData = new UserData();
+	}
+}

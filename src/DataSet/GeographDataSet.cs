@@ -1,0 +1,9 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class GeographDataSet
+	{
+	}
+}

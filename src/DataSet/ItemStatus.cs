@@ -1,0 +1,10 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class ItemStatus
+	{
+		public int power;
+	}
+}

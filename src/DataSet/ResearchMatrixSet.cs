@@ -1,0 +1,9 @@
+namespace DataSet
+{
+	public class ResearchMatrixSet
+	{
+		public int level;
+
+		public UnitData GetUnit() { throw new System.NotImplementedException(); }
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DataSet
+{
+	[Serializable]
+	public class ResourceData
+	{
+		public int now;
+		public int add;
+	}
+}

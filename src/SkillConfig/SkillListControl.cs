@@ -1,0 +1,9 @@
+using System;
+
+namespace SkillConfig
+{
+	[Serializable]
+	public class SkillListControl
+	{
+	}
+}
