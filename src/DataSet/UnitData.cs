@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SkillConfig;
 using UnityEngine;
 
@@ -91,7 +92,8 @@ namespace DataSet
 		public int exp
 		{
 			get { return _exp = Math.Min(HDDataSetDef.MAXEXP, Math.Max(HDDataSetDef.MINEXP, _exp)); }
-			set { _exp = value; }
+			// Gaining exp raises the level along the curve
+			set { _exp = value; level = Math.Max( level, CurveLevel() ); }
 		}
 		public int cost
 		{
@@ -120,50 +122,220 @@ namespace DataSet
 		public UnitDataBattle battle { get { return _battle ?? (_battle = new UnitDataBattle()); } set { _battle = value; } }
 		public UnitSkills skills { get { return _skills ?? (_skills = new UnitSkills()); } set { _skills = value; } }
 
-		public int POW { get { throw new System.NotImplementedException(); } }
-		public int DEF { get { throw new System.NotImplementedException(); } }
-		public int SPD { get { throw new System.NotImplementedException(); } }
-		public int WIS { get { throw new System.NotImplementedException(); } }
-		public int HP { get { throw new System.NotImplementedException(); } }
-		public int MAXHP { get { throw new System.NotImplementedException(); } }
-		public int UNITFORCE { get { throw new System.NotImplementedException(); } }
-		public bool DEATH { get { throw new System.NotImplementedException(); } }
-		public bool IsStandBy { get { throw new System.NotImplementedException(); } }
-		public bool NoEntry { get { throw new System.NotImplementedException(); } }
-		public float EXPLEVE { get { throw new System.NotImplementedException(); } }
+		// Stats: the definition's basic plus the equipped items' powers plus the battle's trick abilities
+		public int POW { get { return Stat( unitDatas.basic.pow, HDDataSetDef.ENUMSTATUS.POW, battle.trickAbility.Sum( t => t.pow ) ); } }
+		public int DEF { get { return Stat( unitDatas.basic.def, HDDataSetDef.ENUMSTATUS.DEF, battle.trickAbility.Sum( t => t.def ) ); } }
+		public int SPD { get { return Stat( unitDatas.basic.spd, HDDataSetDef.ENUMSTATUS.SPD, battle.trickAbility.Sum( t => t.spd ) ); } }
+		public int WIS { get { return Stat( unitDatas.basic.wis, HDDataSetDef.ENUMSTATUS.WIS, battle.trickAbility.Sum( t => t.wis ) ); } }
+		public int HP { get { return hp.now; } }
+		public int MAXHP { get { return hp.max; } }
+		public int UNITFORCE { get { return POW + DEF + SPD + WIS + HP; } }
+		public bool DEATH { get { return HP <= 0; } }
+		public bool IsStandBy { get { return standby != 0; } }
+		// An active unit that no division holds
+		public bool NoEntry { get { return ( barrack == 0 || barrack == 1 ) && division == HDDataSetDef.NONDIVISION; } }
+		// Share of the way from this level to the next, 0 to 1
+		public float EXPLEVE { get { return Math.Max( 0f, (float)( exp - NeedExp( level ) ) / ( NeedExp( level + 1 ) - NeedExp( level ) ) ); } }
 
-		public void Set( UnitData dat ) { throw new System.NotImplementedException(); }
+		// The definition is shared; battle state and skills start fresh, as after a load
+		public void Set( UnitData dat )
+		{
+			_index = dat._index;
+			_id = dat._id;
+			_unique = dat._unique;
+			_job = dat._job;
+			_level = dat._level;
+			_exp = dat._exp;
+			_cost = dat._cost;
+			_rank = dat._rank;
+			_barrack = dat._barrack;
+			_division = dat._division;
+			_location = dat._location;
+			_standby = dat._standby;
+			_isResearch = dat._isResearch;
+			_tribe = dat._tribe;
+			_divine = new List<int>( dat.divine );
+			_image1 = new List<string>( dat.image1 );
+			_trick = dat.trick.ConvertAll( a => (SkillData)a.Clone() );
+			_tactics = dat.tactics.ConvertAll( a => (TacticsData)a.Clone() );
+			_unitDatas = dat._unitDatas;
+			_hp = (HPMP)dat.hp.Clone();
+			_ranking = (UnitRanking)dat.ranking.Clone();
+			_equip = dat.equip.ConvertAll( a => new EquipSlot { index = a.index, equipID = a.equipID } );
+		}
 		public object Clone() { return new UnitData( this ); }
-		public void UpdateSet( UnitDataSet dat ) { throw new System.NotImplementedException(); }
-		public void SetExp( int val ) { throw new System.NotImplementedException(); }
-		public void RemoveEquip( int slot ) { throw new System.NotImplementedException(); }
-		public void SetEquip( int slot, ItemDataSet item ) { throw new System.NotImplementedException(); }
-		public void SetEquip( int slot, int itemIndex ) { throw new System.NotImplementedException(); }
-		public void SetBaseSkill( UnitDataSet dat, int dominion ) { throw new System.NotImplementedException(); }
-		public void SetLeaderSkill( int dominion ) { throw new System.NotImplementedException(); }
-		public int GetHealthCost( float per ) { throw new System.NotImplementedException(); }
-		public void Heal( float per ) { throw new System.NotImplementedException(); }
-		public void Heal( int add ) { throw new System.NotImplementedException(); }
-		public void ClearBattleHP() { throw new System.NotImplementedException(); }
-		public void SetBattleHP() { throw new System.NotImplementedException(); }
-		public List<int> GetStatus() { throw new System.NotImplementedException(); }
-		public List<int> GetStatusRefresh( int dominion ) { throw new System.NotImplementedException(); }
-		public void BTL_InitCalcL1M1N1() { throw new System.NotImplementedException(); }
-		public void BTL_InitCalcC() { throw new System.NotImplementedException(); }
-		public void BTL_InitCalcE() { throw new System.NotImplementedException(); }
-		public void BTL_InitCalcK() { throw new System.NotImplementedException(); }
-		public void BTL_InitContinuationDamages() { throw new System.NotImplementedException(); }
-		public void BTL_InitRecovery() { throw new System.NotImplementedException(); }
-		public void BTL_BackUpHPNow() { throw new System.NotImplementedException(); }
-		public bool CheckFriendlyAttack() { throw new System.NotImplementedException(); }
-		public void SetCheckAttackSkill( List<bool> flags, HDDataSetDef.ENUMCHECKATTACKSKILL mode ) { throw new System.NotImplementedException(); }
-		public void SetExecActiveAll() { throw new System.NotImplementedException(); }
-		public void LockExecActiveBase( int val ) { throw new System.NotImplementedException(); }
-		public List<TacticsData> GetTacticsData() { throw new System.NotImplementedException(); }
-		public void SetStandby( int val ) { throw new System.NotImplementedException(); }
-		public int CalcLoyalty( int result ) { throw new System.NotImplementedException(); }
-		public int CalcFeatsOfArms( int result, int cost ) { throw new System.NotImplementedException(); }
-		public void CreateBattle() { throw new System.NotImplementedException(); }
-		public void SetSwitch( UnitData dat ) { throw new System.NotImplementedException(); }
+		// Equip slots are sized and typed from equipID; a new unit also takes its name and full HP
+		public void UpdateSet( UnitDataSet dat )
+		{
+			bool isNew = _unitDatas == null;
+			_unitDatas = dat;
+			_id = dat.id;
+			_job = dat.job;
+			_cost = dat.cost;
+			_rank = dat.rank;
+			_tribe = dat.tribe;
+			_divine = new List<int>( dat.divine );
+			_image1 = new List<string>( dat.image1 );
+			_trick = dat.trick.ConvertAll( a => (SkillData)a.Clone() );
+			_tactics = dat.tactics.ConvertAll( a => (TacticsData)a.Clone() );
+			while ( equip.Count < dat.equipID.Count )
+			{
+				equip.Add( new EquipSlot() );
+			}
+			equip.RemoveRange( dat.equipID.Count, equip.Count - dat.equipID.Count );
+			for ( int i = 0; i < equip.Count; i++ )
+			{
+				equip[i].equipID = dat.equipID[i];
+			}
+			SetMaxHP( 0 );
+			if ( isNew )
+			{
+				_unique = dat.name;
+				hp.Full();
+			}
+		}
+		public void SetExp( int val )
+		{
+			_exp = val;
+			_level = CurveLevel();
+		}
+		public void RemoveEquip( int slot )
+		{
+			equip[slot].index = HDDataSetDef.NONINDEX;
+			skills.skills.list.RemoveAll( s => s.slot == slot );
+			SetMaxHP( 0 );
+		}
+		// No type check: UnitDataControl decides who keeps a misfit item
+		public void SetEquip( int slot, ItemDataSet item )
+		{
+			RemoveEquip( slot );
+			equip[slot].index = item.index;
+			skills.Add( item.attach, slot );
+			SetMaxHP( 0 );
+		}
+		public void SetEquip( int slot, int itemIndex )
+		{
+			SetEquip( slot, GameDatas.Instance.userData.itemDatas.Find( a => a.index == itemIndex ) );
+		}
+		// Rebuilds the skills from the definition's skillBase and the equipped items
+		public void SetBaseSkill( UnitDataSet dat, int dominion )
+		{
+			skills.skills.list.Clear();
+			skills.dominion = dominion;
+			skills.Add( dat.skillBase, HDDataSetDef.NONINDEX );
+			for ( int i = 0; i < equip.Count; i++ )
+			{
+				if ( Item( i ) != null )
+				{
+					skills.Add( Item( i ).attach, i );
+				}
+			}
+		}
+		public void SetLeaderSkill( int dominion )
+		{
+			skills.dominion = dominion;
+			skills.Add( unitDatas.leader, HDDataSetDef.NONINDEX );
+			skills.Add( unitDatas.trick, HDDataSetDef.NONINDEX );
+		}
+		// The HP that Heal(per) would restore
+		public int GetHealthCost( float per ) { return Math.Min( hp.max - hp.now, (int)( hp.max * per / 100f ) ); }
+		public void Heal( float per ) { hp.Heal( per ); }
+		public void Heal( int add ) { hp.now += add; }
+		// Battle HP: the trick abilities' hp raises max and current HP; clearing it puts the max back
+		public void SetBattleHP()
+		{
+			int bonus = battle.trickAbility.Sum( t => t.hp );
+			SetMaxHP( bonus );
+			hp.now += bonus;
+		}
+		public void ClearBattleHP() { SetMaxHP( 0 ); }
+		public List<int> GetStatus() { return new List<int> { POW, DEF, SPD, WIS, MAXHP, HP }; }
+		public List<int> GetStatusRefresh( int dominion )
+		{
+			SetBaseSkill( unitDatas, dominion );
+			return GetStatus();
+		}
+		public void BTL_InitCalcL1M1N1()
+		{
+			battle.Clear( "L1" );
+			battle.Clear( "M1" );
+			battle.Clear( "N1" );
+		}
+		public void BTL_InitCalcC() { battle.Clear( "C" ); }
+		public void BTL_InitCalcE() { battle.Clear( "E" ); }
+		public void BTL_InitCalcK() { battle.Clear( "K" ); }
+		public void BTL_InitContinuationDamages() { battle.continuationDamages = 0; }
+		public void BTL_InitRecovery() { battle.recovery = 0; }
+		public void BTL_BackUpHPNow() { battle.hpNow = hp.now; }
+		// An active confusion (attribute 1) turns the unit on its own side
+		public bool CheckFriendlyAttack() { return skills.skills.list.Exists( s => s.execActive && s.attribute == 1 ); }
+		// Ids of the attack skills that took effect: the flagged first entries and the area mode's
+		public void SetCheckAttackSkill( List<bool> flags, HDDataSetDef.ENUMCHECKATTACKSKILL mode )
+		{
+			List<string> names = new List<string>();
+			for ( int i = 0; i < flags.Count; i++ )
+			{
+				if ( flags[i] )
+				{
+					names.Add( HDDataSetDef.STRCHECKATTACKSKILL[i] );
+				}
+			}
+			if ( (int)mode > -1 )
+			{
+				names.Add( HDDataSetDef.STRCHECKATTACKSKILL[(int)mode] );
+			}
+			battle.attackSkill = skills.skills.list.FindAll( s => s.execActive && names.Contains( s.name ) ).ConvertAll( s => s.id );
+		}
+		public void SetExecActiveAll() { skills.skills.list.ForEach( s => s.execActive = true ); }
+		// Only the first cnt of the definition's skills stay active
+		public void LockExecActiveBase( int cnt )
+		{
+			List<SkillBase> bases = skills.skills.list.FindAll( s => s.slot == HDDataSetDef.NONINDEX && s.unitIndex == HDDataSetDef.NONINDEX );
+			for ( int i = cnt; i < bases.Count; i++ )
+			{
+				bases[i].execActive = false;
+			}
+		}
+		public List<TacticsData> GetTacticsData() { return tactics.FindAll( a => a.id != HDDataSetDef.NULL ); }
+		public void SetStandby( int val ) { standby = val; }
+		// A win (result < 0) raises loyalty, a loss lowers it
+		public int CalcLoyalty( int result ) { return result < 0 ? 1 : ( result > 0 ? -1 : 0 ); }
+		// A win earns the cost of the beaten side
+		public int CalcFeatsOfArms( int result, int cost ) { return result < 0 ? cost : 0; }
+		public void CreateBattle() { _battle = new UnitDataBattle(); }
+		// The unit takes the place of dat
+		public void SetSwitch( UnitData dat )
+		{
+			_level = dat.level;
+			_exp = dat.exp;
+			_standby = dat.standby;
+			_barrack = dat.barrack;
+			_ranking = (UnitRanking)dat.ranking.Clone();
+		}
+
+		private ItemDataSet Item( int slot )
+		{
+			return equip[slot].index > HDDataSetDef.NONINDEX ? GameDatas.Instance.userData.itemDatas.Find( a => a.index == equip[slot].index ) : null;
+		}
+		private int Items( HDDataSetDef.ENUMSTATUS st )
+		{
+			int sum = 0;
+			for ( int i = 0; i < equip.Count; i++ )
+			{
+				sum += Item( i ) != null ? Item( i ).status[(int)st].power : 0;
+			}
+			return sum;
+		}
+		private int Stat( int basic, HDDataSetDef.ENUMSTATUS st, int trick )
+		{
+			return Math.Min( HDDataSetDef.MAXPOW, Math.Max( HDDataSetDef.MINPOW, basic + Items( st ) + trick ) );
+		}
+		private void SetMaxHP( int bonus )
+		{
+			hp.max = unitDatas.basic.hp + Items( HDDataSetDef.ENUMSTATUS.MAXHP ) + bonus;
+		}
+		// Level lv starts at (lv-1)^2*10 total exp, the curve of DivisionData.GetLimitEXP
+		private static int NeedExp( int lv ) { return ( lv - 1 ) * ( lv - 1 ) * 10; }
+		private int CurveLevel() { return (int)Math.Sqrt( exp / 10.0 ) + 1; }
 	}
 }
