@@ -23,6 +23,11 @@ namespace BattleSystem
 			divine = new List<string>();
 		}
 
-		public string Encode() { throw new System.NotImplementedException(); }
+		public string Encode()
+		{
+			return "file=" + file + " unit=" + powered + unit + " rank=" + rank + " image=" + image + " name=" + name
+				+ " status=" + string.Join( "/", status ) + " job=" + job + " divine=" + string.Join( "/", divine )
+				+ " leader=" + (leader ? 1 : 0) + " target=" + (target ? 1 : 0) + " surprise=" + surprise;
+		}
 	}
 }

@@ -14,14 +14,25 @@ namespace DataSet
 
 		public TacticalData()
 		{
+			this.Init2();
+		}
+
+		public void Init()
+		{
+			this.Init2();
+			timing = (int)HDDataSetDef.ENUMTACTICSDATASETTIMING.チャージ後即発動;
+			permanency = false;
+		}
+
+		// Clears the chosen tactic but keeps the player's timing and permanency settings.
+		public void Init2()
+		{
 			user = HDDataSetDef.NONINDEX;
 			index = HDDataSetDef.NONINDEX;
 			id = HDDataSetDef.NULL;
 			name = HDDataSetDef.NULL;
 		}
 
-		public void Init() { throw new System.NotImplementedException(); }
-		public void Init2() { throw new System.NotImplementedException(); }
 		public object Clone() { return this.MemberwiseClone(); }
 	}
 }
