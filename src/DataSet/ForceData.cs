@@ -15,7 +15,7 @@ namespace DataSet
 		{
 			resource = HDDataSetDef.SetInitialize<ResourceData>( Enum.GetValues( typeof( RESOURCE ) ).Length );
 			resultNow = new List<int>( new int[5] );
-			result = new List<ForceResult>();
+			result = HDDataSetDef.SetInitialize<ForceResult>( 10 );	// one per chapter
 		}
 	}
 }

@@ -40,6 +40,6 @@ namespace DataSet
 		public List<int> finalRewardList = new List<int>(new int[6]);	// junk, ingot, oil, nuke, damage dealt, damage taken
 		public int[] result = new int[2];	// [0] result, [1] retry
 		public int[] battling = new int[2];	// [1] enemy division index
-		public List<bool> scriptEvents = new List<bool>();
+		public List<bool> scriptEvents = new List<bool>( new bool[100] );	// indexed by DivisionDataSet.script
 	}
 }
