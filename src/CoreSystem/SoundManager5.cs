@@ -1,12 +1,32 @@
 using PhaseManager;
+using UnityEngine;
 
 namespace CoreSystem
 {
 	public class SoundManager5 : Singleton<SoundManager5>
 	{
-		public void PlaySystem( string cue ) { throw new System.NotImplementedException(); }
-		public void PlayAtoms( string cue ) { throw new System.NotImplementedException(); }
-		public void StopAtoms() { throw new System.NotImplementedException(); }
-		public void PlaySound( string sheet, string cue, float volume ) { throw new System.NotImplementedException(); }
+		public string system;	// the last system sound played
+		public string atoms;	// the looping sound playing, null when stopped
+
+		public void PlaySystem( string cue )
+		{
+			system = cue;
+			Debug.Log( "PlaySystem " + cue );
+		}
+		public void PlayAtoms( string cue )
+		{
+			atoms = cue;
+			Debug.Log( "PlayAtoms " + cue );
+		}
+		public void StopAtoms()
+		{
+			Debug.Log( "StopAtoms " + atoms );
+			atoms = null;
+		}
+		public void PlaySound( string sheet, string cue, float volume )
+		{
+			system = cue;
+			Debug.Log( "PlaySound " + sheet + " " + cue + " " + volume );
+		}
 	}
 }
