@@ -6,8 +6,18 @@ namespace BattleSystem
 	{
 		public int commandMode;	// HDDataSetDef.ENUMMODE1
 		public int target;
+		public bool interactive;
 
-		public void ViewTarget( int p2e, int e2p ) { throw new System.NotImplementedException(); }
-		public void ButtonInteractive( bool interactive ) { throw new System.NotImplementedException(); }
+		// Shows the player's and the enemy's current targets; the shown target is the player's choice.
+		public void ViewTarget( int p2e, int e2p )
+		{
+			target = p2e;
+			Debug.Log( "ViewTarget player->" + p2e + " enemy->" + e2p );
+		}
+		public void ButtonInteractive( bool interactive )
+		{
+			this.interactive = interactive;
+			Debug.Log( "ButtonInteractive " + interactive );
+		}
 	}
 }

@@ -7,6 +7,7 @@ namespace BattleSystem
 	public abstract class ControlBase : MonoBehaviour
 	{
 		public bool isShow;
+		public bool inputLock;
 		public DialogControl dialogcontrol = new DialogControl();
 
 		public UserData _userData { get { return GameDatas.Instance.userData; } }
@@ -20,9 +21,24 @@ namespace BattleSystem
 		public abstract void OnClick();
 		public abstract void OnAddModal();
 
-		public void EndModelEvent() { throw new System.NotImplementedException(); }
-		public void OnlockInput() { throw new System.NotImplementedException(); }
-		public void OnUnlockInput() { throw new System.NotImplementedException(); }
-		public void OnUnlockInputFirst() { throw new System.NotImplementedException(); }
+		public void EndModelEvent()
+		{
+			Debug.Log( "EndModelEvent " + gameObject.name );
+		}
+		public void OnlockInput()
+		{
+			inputLock = true;
+			Debug.Log( "InputLock " + gameObject.name );
+		}
+		public void OnUnlockInput()
+		{
+			inputLock = false;
+			Debug.Log( "InputUnlock " + gameObject.name );
+		}
+		public void OnUnlockInputFirst()
+		{
+			inputLock = false;
+			Debug.Log( "InputUnlock(first) " + gameObject.name );
+		}
 	}
 }

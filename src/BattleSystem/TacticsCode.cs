@@ -7,6 +7,8 @@ namespace BattleSystem
 		public string id;
 		public string skill;
 
-		public string Encode() { throw new System.NotImplementedException(); }
+		public string Encode() {
+			return "tactics powered=" + powered + " level=" + level + " id=" + id + " skill=" + skill;
+		}
 	}
 }

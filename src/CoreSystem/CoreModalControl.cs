@@ -1,4 +1,5 @@
 using System;
+using BattleSystem;
 using PhaseManager;
 using UnityEngine;
 
@@ -8,7 +9,22 @@ namespace CoreSystem
 	{
 		public GameObject avtiveGameObject;
 
-		public void restorModalEvent( Action onEnd ) { throw new System.NotImplementedException(); }
-		public void activeModal( GameObject modal ) { throw new System.NotImplementedException(); }
+		// The modal system returns from the active modal (closing it), then runs onEnd.
+		public void restorModalEvent( Action onEnd )
+		{
+			GameObject modal = avtiveGameObject;
+			avtiveGameObject = null;
+			if ( modal != null ) {
+				Debug.Log( "CloseModal " + modal.name );
+				modal.GetComponent<ControlBase>().OnClose();
+			}
+			onEnd();
+		}
+		public void activeModal( GameObject modal )
+		{
+			avtiveGameObject = modal;
+			Debug.Log( "ActiveModal " + modal.name );
+			modal.GetComponent<ControlBase>().OnOpen();
+		}
 	}
 }

@@ -1,7 +1,15 @@
+using UnityEngine;
+
 namespace RootManagers
 {
 	public static class RootManager
 	{
-		public static void GoRootNode() { throw new System.NotImplementedException(); }
+		public static int rootCount;	// times the game went back to its root node
+
+		public static void GoRootNode()
+		{
+			rootCount++;
+			Debug.Log( "GoRootNode" );
+		}
 	}
 }
