@@ -46,6 +46,7 @@ namespace Host
 			UserData user = GameDatas.Instance.userData;
 			DivisionData player = user.Divisions.player[0];
 			player.index = 0;
+			player.unique = "第一師団";
 			for (int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
 				player.SetUnitPlayer(i, user.UnitData.player.Find(u => u.id == "m950" + i));
 			}
@@ -69,7 +70,7 @@ namespace Host
 		{
 			objects.ForEach(o => o.SetActive(false));
 			objects.Clear();
-			typeof(SceneManager).GetProperty("loadedScene").SetValue(null, null);
+			SceneManager.loadedScene = null;
 			GameData gd = GameDatas.Instance.userData.gameData;
 			if (gd.battleSettingData.Count > 0) {
 				gd.battleSettingData[0].battling.CopyTo(gd.battling, 0);

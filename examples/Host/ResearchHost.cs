@@ -10,7 +10,6 @@ namespace Host
 	{
 		public static int Run(TextReader input)
 		{
-			GameDatas.Instance.userData = new UserData();
 			ResearchMatrixConditions conditions = new ResearchMatrixConditions();
 			ResearchMatrixFunctions functions = new ResearchMatrixFunctions();
 			ResearchMatrixSet set = new ResearchMatrixSet();

@@ -50,10 +50,6 @@ namespace BattleSystem
 				d.SetJ001007();
 				d.InitDividsionField();
 			}
-			int script = battleDivision[1].enemyDivision.script;
-			while ( gamedata.scriptEvents.Count <= script ) {
-				gamedata.scriptEvents.Add(false);
-			}
 			SetTarget();
 			if ( !flag ) {
 				tags.AddRange(battleDivision[0].TagMake(Enemy2PlayerTarget, 0));

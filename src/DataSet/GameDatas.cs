@@ -4,6 +4,13 @@ namespace DataSet
 {
 	public class GameDatas : Singleton<GameDatas>
 	{
-		public UserData userData = new UserData();
+		private UserData _userData;
+
+		// A new game on first use, unless a game was handed in first
+		public UserData userData
+		{
+			get { return _userData ?? (_userData = new UserData()); }
+			set { _userData = value; }
+		}
 	}
 }

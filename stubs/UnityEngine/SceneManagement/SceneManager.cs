@@ -3,8 +3,8 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		/// <summary>The name of the scene last asked for.</summary>
-		public static string loadedScene { get; private set; }
+		/// <summary>The name of the scene last asked for; the host clears it once it has loaded that scene.</summary>
+		public static string loadedScene { get; set; }
 
 		public static void LoadScene(string sceneName)
 		{
