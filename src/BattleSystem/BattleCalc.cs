@@ -362,8 +362,8 @@ namespace BattleSystem
 			run();
 			battleDivision[0].ExecSkillD();
 			battleDivision[1].ExecSkillD();
-			List<string> after = SetUpDate(true).ToList();
-			return before.SequenceEqual(SetUpDate(false)) ? new List<string>() : after;
+			List<string> after = SetUpDate(false).ToList();
+			return before.SequenceEqual(after) ? new List<string>() : after.ConvertAll(t => t + " cutin");
 		}
 
 		// A held tactic of this timing fires once a round when its division's force covers the cost, which it spends.
