@@ -237,6 +237,11 @@ public class DivisionTests
 		Assert.Equal("TC001", td.id);
 		Assert.True(e.SetSelectTactics(p));
 		Assert.Equal("TC001", e.tactics.id);
+
+		// the volley's effect on the enemy row raises Q001, which ExecSkillQ turns into damage
+		p.SetTacticsData(0, ud.tacticsDatas.FindIndex(t => t.id == "TC002"), HDDataSetDef.ENUMTACTICSDATASETTIMING.チャージ後即発動, false, e);
+		p.unit[0].skills.skills.BattleSkillExecCalc("Q001", p, null, p.unit[0], null);
+		Assert.Equal(2, e.ExecSkillQ());
 	}
 
 	[Fact]
