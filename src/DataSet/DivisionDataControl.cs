@@ -12,9 +12,9 @@ namespace DataSet
 		public void CreateEnemyUnits( List<DivisionData> divisions, List<UnitData> units )
 		{
 			List<UnitDataSet> defs = GameDatas.Instance.userData.UnitDataSet;
+			// Units made earlier for these divisions are dropped, so Set(DivisionDataSet) finds the new ones.
+			units.RemoveAll( ud => divisions.Exists( d => d.index == ud.division ) );
 			foreach( DivisionData div in divisions ) {
-				// Units made earlier for this division are let go, so Set(DivisionDataSet) finds the new ones.
-				units.ForEach( ud => ud.division = ud.division == div.index ? HDDataSetDef.NONDIVISION : ud.division );
 				for( int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++ ) {
 					DivisionUnitSet dus = div.enemyDivision.divs[i];
 					UnitDataSet uds = defs.Find( d => d.id == dus.id );

@@ -45,6 +45,11 @@ public class UnitRosterTests
 		Assert.Equal(pl.Select(u => u.index), c.GetDic(1).Keys);
 		Assert.Same(en, c.GetDic(2)[0]);
 
+		// units made twice for a division: only the second ones stay, each at its index
+		ud.Divisions.enemy.Add(new DivisionData(BinaryLoad.ReadDataSet<DivisionDataSet>("DivisionDataSet_0")[0]));
+		ud.Divisions.CreateEnemyUnits(ud.Divisions.enemy, c.enemy);
+		ud.Divisions.CreateEnemyUnits(ud.Divisions.enemy, c.enemy);
+		Assert.Equal(Enumerable.Range(0, 4), c.enemy.Select(u => u.index));
 		c.RestoreSkills();
 		Assert.Equal(new[] { "R005", "S001", "B004" }, a.skills.skills.list.Select(k => k.id));
 		Assert.Equal(new[] { "S001", "B004" }, en.skills.skills.list.Select(k => k.id));
