@@ -1422,8 +1422,8 @@ namespace BattleSystem {
                             // The encounter result is assigned to tagCode before OnResultTag adds
                             // the result tags to it. That order puts the encounter tags first.
                             tagCode = bc.TagEncountResult();
-                            gamedata.finalViewList.Add(bc.TagDivisionResult());             // 各師団ごとの武勲
                             OnResultTag();
+                            gamedata.finalViewList.Add(bc.TagDivisionResult());             // 各師団ごとの武勲
                             loopEndFlg     = true;
                             procWaitSwitch = 2;
                             break;
