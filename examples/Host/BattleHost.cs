@@ -22,6 +22,8 @@ namespace Host
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static int roots;
 		private static bool summary;
+		// The command buttons: the modes that BattleControl's command input acts on.
+		private static readonly string[] buttons = { "BATTLE_START", "VICTORY", "ESCAPE", "CONFIRM", "T_SET", "T_CANCEL", "T_RESET" };
 
 		public static int Run(TextReader input, bool auto)
 		{
@@ -109,7 +111,7 @@ namespace Host
 				control.OnNext();
 			} else if (line == "yes" || line == "no") {
 				control.dialogcontrol.Answer(line == "yes");
-			} else if (Enum.IsDefined(typeof(HDDataSetDef.ENUMMODE1), line)) {
+			} else if (Array.IndexOf(buttons, line) > -1) {
 				if (ui.interactive) {
 					ui.commandMode = (int)Enum.Parse(typeof(HDDataSetDef.ENUMMODE1), line);
 				} else {

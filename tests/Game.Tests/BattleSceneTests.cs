@@ -87,7 +87,7 @@ public class BattleSceneTests
 	public void J16_Commands()
 	{
 		string log = Log(false, () => {
-			foreach (string click in new[] { "CONFIRM", "T_SET", "ESCAPE", "no" }) {
+			foreach (string click in new[] { "LOSE", "CONFIRM", "T_SET", "ESCAPE", "no" }) {
 				Assert.True(Click(click) && Next());
 				Assert.Equal(BattleControl.BattleProc.コマンド入力, BattleHost.control.battleProc);
 			}
@@ -97,7 +97,7 @@ public class BattleSceneTests
 			PlayOut();
 		});
 		UserData user = GameDatas.Instance.userData;
-		AssertInOrder(log, "[view] tactics powered=1 level=1 id=TC", "師団確認", "[view] file=unit_m9500", "戦術設定", "[view] tactics powered=0 level=0 id= ",
+		AssertInOrder(log, "[view] tactics powered=1 level=1 id=TC", "unknown click: LOSE", "師団確認", "[view] file=unit_m9500", "戦術設定", "[view] tactics powered=0 level=0 id= ",
 			"戦場から撤退しますか？", "Dialog answer No", "Dialog answer Yes", "報酬スキル効果", "最終戦果表示");
 		Assert.Equal((int)HDDataSetDef.ENUMRESULT0.LOSE_ESCAPE, user.gameData.result[0]);
 		Assert.Equal(user.Divisions.enemy[0].GetWinings(), user.forceData.resource[(int)RESOURCE.INGOT].now);
@@ -116,6 +116,9 @@ public class BattleSceneTests
 		Assert.DoesNotContain("[view] attack", log);
 		Assert.True(enemy.HPALL < enemy.HPMAXALL);
 		AssertInOrder(log, "ユニット戦闘", "戦闘結果表示", "[view] finalResultEnd", "ルートノードに戻る");
+		// the summary shows this battle's merit, as the shown battle does
+		int score = GameDatas.Instance.userData.forceData.result[0].score;
+		Assert.True(score > 0 && log.Contains(" veteran=" + score + " "));
 	}
 
 	[Fact]
