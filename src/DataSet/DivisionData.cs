@@ -1750,11 +1750,10 @@ namespace DataSet {
 		{
 			int selectTarget = this.GetSelectTarget();
 			bool flag = true;
-			if(enemy.CheckAlive(selectTarget)) {
+			if(!enemy.CheckAlive(selectTarget)) {
 				int num;
-				// When the selected unit is alive, the manual-selection bits are cleared and the
-				// low byte is kept, and the method returns false. So a living selection is used
-				// only once per check.
+				// When the selected unit is dead or gone, the manual-selection bits are cleared and
+				// the low byte is kept, and the method returns false. A living selection is kept.
 				this.target = num = this.target & 255;
 				this.target = num;
 				flag = false;

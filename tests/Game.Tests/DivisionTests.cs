@@ -140,6 +140,12 @@ public class DivisionTests
 		SkillBase.SkillTiming other = SkillBase.SkillTiming.常時;
 		// e: m9602 (leader, cost 12, HP*DEF 500) / m9600 (10, 720) / - / m9601 (15, 1200)
 		Assert.Equal(new[] { 0, 3, 0 }, new[] { e.GetTarget((int)HDDataSetDef.ENUMTARGET.リーダー), e.GetTarget((int)HDDataSetDef.ENUMTARGET.コスト), e.GetTarget(0) });
+		// a manual selection of an empty slot falls back and is cleared; a living one is kept
+		e.SetSelectTargetComand(2);
+		Assert.Equal(new[] { 0, -1 }, new[] { e.GetTarget(0), e.GetSelectTarget() });
+		e.SetSelectTargetComand(3);
+		Assert.Equal(new[] { 3, 3 }, new[] { e.GetTarget(0), e.GetSelectTarget() });
+		e.target &= 255;
 
 		DivisionData to;
 		List<UnitData> units;
