@@ -1459,12 +1459,12 @@ namespace DataSet {
 				break;
 				case 2:
 				// Mode 2 takes the highest-cost slot and the default takes the lowest DEF*HP. Both
-				// read every slot, so an empty slot (null) would throw here.
-				result = this.unit.Select((dat, idx) => new { idx, dat })
+				// skip empty slots.
+				result = this.unit.Select((dat, idx) => new { idx, dat }).Where(x => x.dat != null)
 					.Aggregate((max, src) => max.dat.cost >= src.dat.cost ? max : src).idx;
 				break;
 				default:
-				result = this.unit.Select((dat, idx) => new { idx, dat })
+				result = this.unit.Select((dat, idx) => new { idx, dat }).Where(x => x.dat != null)
 					.Aggregate((min, src) => min.dat.DEF * min.dat.HP <= src.dat.DEF * src.dat.HP ? min : src).idx;
 				break;
 			}

@@ -146,6 +146,7 @@ public class DivisionTests
 		e.SetSelectTargetComand(3);
 		Assert.Equal(new[] { 3, 3 }, new[] { e.GetTarget(0), e.GetSelectTarget() });
 		e.target &= 255;
+		Assert.Equal(new[] { 3, 0 }, new[] { e.AttackTarget(2), e.AttackTarget(0) });
 
 		DivisionData to;
 		List<UnitData> units;
