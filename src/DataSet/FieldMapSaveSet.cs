@@ -104,8 +104,8 @@ namespace DataSet
         }
 
         /// <summary>
-        /// Only the scalar fields and the geography reference are copied. The base list and id
-        /// lists stay null in an object built by the copy constructor.
+        /// The scalar fields are copied, the geography and base lists are shared as Clone shares
+        /// them, and the three id lists are copied into new ones.
         /// </summary>
         public void Set(FieldMapSaveSet d)
         {
@@ -114,6 +114,10 @@ namespace DataSet
             name = d.name;
 
             geographData = d.geographData;
+            mapBase = d.mapBase;
+            _overrideMap = new List<int>(d._overrideMap);
+            _attackMap = new List<int>(d._attackMap);
+            _playerConnectsMap = new List<int>(d._playerConnectsMap);
         }
 
         /// <summary>

@@ -81,6 +81,11 @@ public class FieldMapTests
 		Assert.Equal(new List<int> { 2, 3 }, fm.attackMap);
 		Assert.Equal(new List<int> { 0, 1 }, fm.playerConnectsMap);
 		Assert.Equal(0, fm.GetStartToBase());
+		// A copy reads the same bases and keeps its own id lists
+		FieldMapSaveSet copy = new FieldMapSaveSet(fm);
+		copy.ClearAttackMap();
+		Assert.Equal(new[] { false, true }, new[] { copy.IsAttackMap, fm.IsAttackMap });
+		Assert.Same(fm.mapBase[3], copy.GetMapBase(3));
 
 		// Placements: a placed division draws a player base facing the enemy, standby 1 swaps back,
 		// standby 2 leaves the map, and an unplaced one goes to the enemy headquarters
