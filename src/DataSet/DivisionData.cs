@@ -1889,7 +1889,7 @@ namespace DataSet {
 					num = 0;
 				}
 			}
-			if(count >= this.divs.Length) {
+			if(!this.CheckAlive(num)) {
 				num = -1;
 			}
 			return num;
