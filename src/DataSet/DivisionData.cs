@@ -2369,7 +2369,7 @@ namespace DataSet {
 				// total reaches at most GetLimitEXP(avlv + 1). Above that average the gain is
 				// scaled by (6 - difficulty)^2 / 1000, for example 1000 exp at difficulty 1 gives
 				// 25.
-				result = limitEXP <= exp + getExp ? limitEXP : getExp;
+				result = limitEXP <= exp + getExp ? limitEXP - exp : getExp;
 			} else {
 				Debug.Log("上限算出計算(" + avlv + " < " + lv + ")：" + getExp);
 				result = (int)Math.Round((double)(getExp * ((6 - difficulty) * (6 - difficulty) / 1000f)), MidpointRounding.AwayFromZero);

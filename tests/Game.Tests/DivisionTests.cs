@@ -184,6 +184,11 @@ public class DivisionTests
 		int before = p.unit[0].exp;
 		Assert.Equal(exp, p.GetEXP(e, -2, ref divExp, ref unitExp));
 		Assert.Equal(before + unitExp[0], p.unit[0].exp);
+		// a unit not above the enemy average gains only up to the next level's limit
+		foreach (UnitData u in e.unit.Where(u => u != null)) u.level = 5;
+		p.unit[0].exp = 249;
+		p.GetEXP(e, -2, ref divExp, ref unitExp);
+		Assert.Equal(new[] { 1, 250 }, new[] { unitExp[0], p.unit[0].exp });
 
 		ud.Flags[132] = 50;
 		Assert.Equal((int)(15 * e.unit[3].MAXHP / 20 * 1.5f), e.GetWinings());
