@@ -346,6 +346,7 @@ namespace DataSet
             _id = dat.id;
             // Each list is copied into a new one, so the two objects never share a list.
             _name = new List<string>(dat._name);
+            _open = dat.open;
             _type = dat.type;
             _barrack = dat.barrack;
             _category = dat.category;
@@ -393,12 +394,12 @@ namespace DataSet
         }
         /// <summary>
         /// MemberwiseClone copies every field first; the reference fields are then replaced below.
-        /// _name and _comment are not re-created, so the clone shares those two lists with the
-        /// source.
         /// </summary>
         public object Clone()
         {
             UnitDataSet dat = (UnitDataSet)this.MemberwiseClone();
+            dat._name = new List<string>(_name);
+            dat._comment = new List<string>(_comment);
             dat._divine = new List<int>(_divine);
             dat._basic = (AbilityBase)_basic.Clone();
             dat._skillBase = new List<SkillData>();

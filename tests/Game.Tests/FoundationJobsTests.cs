@@ -105,9 +105,13 @@ public class FoundationJobsTests
 		u.divine[0] = HDDataSetDef.MAXDIVINE + 1;
 		Assert.Equal(HDDataSetDef.MAXCOST, u.cost);
 		Assert.Equal(HDDataSetDef.MAXDIVINE, u.divine[0]);
+		u.open = 2;
 		UnitDataSet s = new UnitDataSet(u);
 		UnitDataSet k = (UnitDataSet)u.Clone();
 		u.divine[1] = 0;
+		k.name = k.comment = "";
+		Assert.Equal(new[] { "スケルトン", "骨の兵士" }, new[] { u.name, u.comment });
+		Assert.Equal(2, s.open);
 		Assert.NotEqual(0, s.divine[1]);
 		Assert.NotEqual(0, k.divine[1]);
 		Assert.NotSame(u.skillBase[0], k.skillBase[0]);
