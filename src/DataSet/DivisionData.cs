@@ -1291,9 +1291,9 @@ namespace DataSet {
 		{
 			if(this.CheckUnit(this.leader)) {
 				if(this.leader > HDDataSetDef.NONINDEX) {
-					this.unit[this.leader].SetBaseSkill(this.unit[this.leader].unitDatas, this.dominion);
+					this.unit[this.leader].SetBaseSkill(this.unit[this.leader].unitDatas, this.dominions);
 				}
-				this.unit[this.leader].SetLeaderSkill(this.dominion);
+				this.unit[this.leader].SetLeaderSkill(this.dominions);
 				this.SetTrick();
 				return true;
 			}

@@ -58,6 +58,8 @@ public class DivisionTests
 		d.SetLeader(0);
 		Assert.Equal(400 - HDDataSetDef.FORCEEXCHANGELEADER, d.force);
 		Assert.Equal(a.trick.Select(t => t.id), d.trick.Select(t => t.id));
+		// the leader's skills are tagged with the player's side, as the other units' are
+		Assert.Equal(new[] { 0 }, a.skills.skills.list.Select(s => s.dominion).Distinct());
 
 		DivisionData e = new DivisionData();
 		e.index = 1;
