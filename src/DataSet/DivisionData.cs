@@ -923,6 +923,8 @@ namespace DataSet {
 		{
 			DivisionData divisionData = this.MemberwiseClone() as DivisionData;
 			divisionData._divs = this._divs.Clone() as Int32[];
+			divisionData._divsBack = this.divsBack.Clone() as Int32[];
+			divisionData._trick = new List<SkillData>(this.trick);
 			divisionData._image1 = new List<String>(this._image1);
 			divisionData._tactics = this._tactics.Clone() as TacticalData;
 			divisionData._battle = this._battle.Clone() as DivisionDataBattle;

@@ -315,7 +315,7 @@ namespace DataSet
 		{
             int ic = 0;
             foreach (MapBaseDataSet mp in mapBase) {
-                if (mp.dominion == 1 && mp.admin == i && mp.condition == 0) ic++;
+                if (mp.dominion == 1 && mp.admin == i && mp.condition == n) ic++;
             }
 			return ic;
 		}
@@ -782,12 +782,13 @@ namespace DataSet
                 }
             }
 
-            // Random.value can be 1.0, which would make n equal lotter.Count. Rounding down in the
-            // per-base shares can also leave fewer than 256 entries.
-            int n = (int)(UnityEngine.Random.value * lotter.Count);
+            // Rounding down in the per-base shares can leave fewer than 256 entries, so the draw
+            // is taken over the entries there are.
+            int n = UnityEngine.Random.Range(0, lotter.Count);
             return mb[lotter[n]];
         }
         
+        private static readonly System.Random lotsRandom = new System.Random();
 
 		/// <summary>
 		/// 抽選フィールド生成
@@ -798,9 +799,8 @@ namespace DataSet
 
 			List<MapBaseDataSet> hb = mb.FindAll(t => { bool f = true; return t.head == f; });
 			List<MapBaseDataSet> nb = mb.FindAll(t => { return t.head == false; });
-            // A new System.Random is seeded from the clock on each call, so calls made close
-            // together may return the same choice.
-            System.Random r = new System.Random();
+            // One generator serves every call, so calls made close together draw independently.
+            System.Random r = lotsRandom;
             Debug.Log("GetLotsTableMarge2.hb= " + hb.Count);
             Debug.Log("GetLotsTableMarge2.nb= " + nb.Count);
             if (hb.Count > 0 && nb.Count == 0)
