@@ -63,7 +63,7 @@ public class BattleSceneTests
 	}
 
 	[Fact]
-	public void J16_Battle()
+	public void Battle()
 	{
 		int roots = RootManager.rootCount;
 		string log = Log(false, PlayOut);
@@ -84,7 +84,7 @@ public class BattleSceneTests
 	}
 
 	[Fact]
-	public void J16_Commands()
+	public void Commands()
 	{
 		string log = Log(false, () => {
 			foreach (string click in new[] { "LOSE", "CONFIRM", "T_SET", "ESCAPE", "no" }) {
@@ -122,7 +122,7 @@ public class BattleSceneTests
 	}
 
 	[Fact]
-	public void J17_TestTags()
+	public void TestTags()
 	{
 		string[] handlers = { "OnScriptTagTest", "職人ナメとったらアカンで", "OnTrickTagTest", "file=bf0010", "OnTacticsTagTest1", "field powered=1",
 			"OnTacticsTagTest2", "field powered=0", "OnAttackTagTest", "panelDef=J009", "OnCounterTagTest", "panelEnv=V007",

@@ -42,7 +42,7 @@ public class DivisionTests
 	}
 
 	[Fact]
-	public void J8_DivisionRoster()
+	public void DivisionRoster()
 	{
 		UserData ud = NewGame();
 		ud.Flags[154] = 1;
@@ -134,7 +134,7 @@ public class DivisionTests
 	}
 
 	[Fact]
-	public void J9_DivisionBattleRules()
+	public void DivisionBattleRules()
 	{
 		UserData ud = NewGame();
 		DivisionData p = PlayerDivision();

@@ -31,7 +31,7 @@ public class FieldMapTests
 	static string Mes(string key) { return TextResource.Get("scene_mapselector", key, false); }
 
 	[Fact]
-	public void J3_BaseProduction()
+	public void BaseProduction()
 	{
 		UserData ud = GameDatas.Instance.userData = new UserData();
 		ud.gameData.difficulty = 1;
@@ -56,7 +56,7 @@ public class FieldMapTests
 	}
 
 	[Fact]
-	public void J10_FieldMap()
+	public void FieldMap()
 	{
 		UserData ud = GameDatas.Instance.userData = new UserData();
 		FieldMapSaveSet fm = ud.fieldMap;

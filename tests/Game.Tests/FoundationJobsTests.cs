@@ -6,7 +6,7 @@ using Xunit;
 public class FoundationJobsTests
 {
 	[Fact]
-	public void J1_AbilityStats()
+	public void AbilityStats()
 	{
 		AbilityData a = new AbilityData();
 		a.pow = 15;
@@ -37,7 +37,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J2_WeekTime()
+	public void WeekTime()
 	{
 		WeekTime w = new WeekTime(HDDataSetDef.MAXWEEK, HDDataSetDef.MAXTIME);
 		Assert.Equal(new double[] { HDDataSetDef.MINWEEK, HDDataSetDef.MINTIME }, w.IncTime());
@@ -50,7 +50,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J4_CharacterData()
+	public void CharacterData()
 	{
 		CharacterData c = new CharacterData();
 		c.love = HDDataSetDef.MAXLOVE + 1;
@@ -67,7 +67,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J5_BattleShipData()
+	public void BattleShipData()
 	{
 		BattleShipData s = new BattleShipData();
 		Assert.Equal(HDDataSetDef.NONINDEX, s.index);
@@ -88,7 +88,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J6_UnitDataSet()
+	public void UnitDataSet()
 	{
 		UnitDataSet u = BinaryLoad.ReadDataSet<UnitDataSet>().Find(a => a.id == "m9601");
 		string[] names = { "", "", "" };
@@ -122,7 +122,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J11_OptionDataSet()
+	public void OptionDataSet()
 	{
 		OptionDataSet o = new OptionDataSet();
 		Assert.Equal(1.5f, o.battleOption.batttleSpeed);
@@ -143,7 +143,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J12_DefaultScreenSet()
+	public void DefaultScreenSet()
 	{
 		DefaultScreenSet d = new DefaultScreenSet();
 		d.AddScreenFlag("barrack");
@@ -157,7 +157,7 @@ public class FoundationJobsTests
 	}
 
 	[Fact]
-	public void J13_ExValue()
+	public void ExValueLookups()
 	{
 		Assert.Equal("uiChapterCall_bg1", ExValue.GetBackImage(12));
 		Assert.Equal("uiChapterCall_bg16", ExValue.GetBackImage(205));

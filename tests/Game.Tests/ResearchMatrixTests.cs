@@ -6,7 +6,7 @@ using Xunit;
 public class ResearchMatrixTests
 {
 	[Fact]
-	public void J14_CommandEnablement()
+	public void CommandEnablement()
 	{
 		ResearchMatrixConditions c = new ResearchMatrixConditions();
 		for (int id = 0; id <= 8; id++) {
@@ -17,7 +17,7 @@ public class ResearchMatrixTests
 	}
 
 	[Fact]
-	public void J15_OpenUnit()
+	public void OpenUnit()
 	{
 		GameDatas.Instance.userData = new UserData();
 		UserData user = GameDatas.Instance.userData;

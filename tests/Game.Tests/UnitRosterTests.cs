@@ -22,7 +22,7 @@ public class UnitRosterTests
 	}
 
 	[Fact]
-	public void J7_UnitRoster()
+	public void UnitRoster()
 	{
 		UserData ud = NewGame();
 		UnitDataControl c = ud.UnitData;
