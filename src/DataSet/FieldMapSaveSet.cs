@@ -127,8 +127,7 @@ namespace DataSet
         {
             // This is a shallow copy. The clone shares mapBase and all three id lists with the
             // original.
-            FieldMapSaveSet cloned = (FieldMapSaveSet)this.MemberwiseClone();
-            return cloned;
+            return this.MemberwiseClone();
         }
 
         /// <summary>
@@ -141,17 +140,16 @@ namespace DataSet
             dr.Clear();
             _overrideMap.Clear();
 
-            string n1 = s + "DivisionDataSet_" + c;
             List<DivisionDataSet> divi = BinaryLoad.ReadDataSet<DivisionDataSet>("DivisionDataSet_" + c);// 部隊情報読込
 
             // The mission sheet name is s + "_0" plus ov when ov is given. The division sheet is
-            // read by "DivisionDataSet_" + c, and n1 is not used.
-            string n2 = s + "_0";
+            // read by "DivisionDataSet_" + c.
+            string missionSheet = s + "_0";
             if (!string.IsNullOrEmpty(ov))
             {
-                n2 += ov;
+                missionSheet += ov;
             }
-            List<MissionMapDataSet> missn = BinaryLoad.ReadDataSet<MissionMapDataSet>(n2);// 任務情報読込
+            List<MissionMapDataSet> missn = BinaryLoad.ReadDataSet<MissionMapDataSet>(missionSheet);// 任務情報読込
 
             foreach (MissionMapDataSet mp in missn)
             {
@@ -163,9 +161,9 @@ namespace DataSet
 
                     foreach(int i in mms.corps)
                     {
-                        // -1 marks an empty corps slot. A slot whose index is not found in divi is
+                        // NONDIVISION marks an empty corps slot. A slot whose index is not found in divi is
                         // skipped without an error.
-                        if (i != -1)
+                        if (i != HDDataSetDef.NONDIVISION)
                         {
                             Debug.Log("--->mp.corps[" + mms.id + ":" + mms.name + "]= " + i);
                             DivisionDataSet d = divi.Find(t => { return t.index == i; });// 部隊情報抽出
@@ -232,7 +230,7 @@ namespace DataSet
                     {
                         // Each base is counted once, by its list position rather than its id, on
                         // its first empty slot.
-                        if (mapBase[i].corps[j] == -1)// 未配置
+                        if (mapBase[i].corps[j] == HDDataSetDef.NONDIVISION)// 未配置
                         {
                             mb.Add(i);
                             break;
@@ -630,7 +628,7 @@ namespace DataSet
 					// The corps value is used straight as an index into dv, unlike
 					// GetEnamyToBaseDivisionAtack, which matches DivisionData.index. dv must
 					// therefore be ordered so that position equals index.
-					if( i != -1 ) r.Add(dv[i]);
+					if( i != HDDataSetDef.NONDIVISION ) r.Add(dv[i]);
 				}
 			}
 			return r;
@@ -641,17 +639,17 @@ namespace DataSet
 		/// </summary>
 		public List<int[]> GetEnamyToBaseActiveMach()
         {
-            List<MapBaseDataSet> gg = GetEnamyToBaseActive();
+            List<MapBaseDataSet> bases = GetEnamyToBaseActive();
 
             List<int[]> r = new List<int[]>();
-            for(int i=0;i<gg.Count;i++) {
+            for(int i=0;i<bases.Count;i++) {
                 // This assumes every corps array has at least 10 slots. Each result pair is the
                 // corps value and the base's geograph index.
                 for (int j = 0; j < 10; j++) {
-                    if(gg[i].corps[j] != -1) {
+                    if(bases[i].corps[j] != HDDataSetDef.NONDIVISION) {
                         int[] pp = new int[2];
-                        pp[0] = gg[i].corps[j];
-						pp[1] = gg[i].geograph;
+                        pp[0] = bases[i].corps[j];
+						pp[1] = bases[i].geograph;
 						r.Add(pp);
                     }
                 }
@@ -667,7 +665,7 @@ namespace DataSet
             // on whether it was saved in _attackMap.
             if (n.dominion == 1) {
                 foreach (int i in n.corps) {
-                    if (i != -1) return true;
+                    if (i != HDDataSetDef.NONDIVISION) return true;
                 }
                 return false;
             }
@@ -702,14 +700,14 @@ namespace DataSet
             // 待機状態からの配置
             else if (dv.GetStandby() >= 2)
             {
-                dv.position = -1;
+                dv.position = HDDataSetDef.NONPOSITION;
             }
 			else if (dv.GetStandby() == 0 && b)
 			{
                 MapBaseDataSet bb = null;
 				// A division with no position is sent to the enemy headquarters with the highest
 				// id. One already placed draws among enemy-facing player bases.
-				if (dv.position == -1)
+				if (dv.position == HDDataSetDef.NONPOSITION)
                 {
 					bb = GetLotsTableMarge3();
 				}
@@ -721,7 +719,7 @@ namespace DataSet
 				// A move is made only when the tenth corps slot is empty, meaning the target still
 				// has room. The old position goes to positionback so that standby state 1 can swap
 				// back to it.
-				if (bb != null && bb.corps[9] == -1)
+				if (bb != null && bb.corps[9] == HDDataSetDef.NONDIVISION)
 				{
 					dv.positionback = dv.position;
 					dv.position = bb.id;
@@ -738,12 +736,12 @@ namespace DataSet
 				// 前と後ろを入れ替え
 				if (dv.GetStandby() == 1)
 				{
-					if (dv.positionback != -1) dv.position = dv.positionback;
+					if (dv.positionback != HDDataSetDef.NONPOSITION) dv.position = dv.positionback;
 				}
 				// 待機状態からの配置
 				else if (dv.GetStandby() >= 2)
 				{
-					dv.position = -1;
+					dv.position = HDDataSetDef.NONPOSITION;
 				}
 			}
 		}
@@ -797,8 +795,8 @@ namespace DataSet
         {
             int hqRate = 50;
 
-			List<MapBaseDataSet> hb = mb.FindAll(t => { bool f = true; return t.head == f; });
-			List<MapBaseDataSet> nb = mb.FindAll(t => { return t.head == false; });
+			List<MapBaseDataSet> hb = mb.FindAll(t => { return t.head; });
+			List<MapBaseDataSet> nb = mb.FindAll(t => { return !t.head; });
             // One generator serves every call, so calls made close together draw independently.
             System.Random r = lotsRandom;
             Debug.Log("GetLotsTableMarge2.hb= " + hb.Count);
@@ -844,7 +842,7 @@ namespace DataSet
                 if (d != null) m.Add(d);
             }
 
-			List<MapBaseDataSet> l = (from and in m orderby and.id descending select and).ToList();
+			List<MapBaseDataSet> l = (from b in m orderby b.id descending select b).ToList();
 			return l.Count > 0 ? l[0] : null;
 		}
 
@@ -1036,16 +1034,16 @@ namespace DataSet
         {
             get
             {
-                List<string> name = new List<string>();
+                List<string> names = new List<string>();
 				foreach (MapBaseDataSet mp in mapBase)
 				{
 					// Several bases can share a name, and the count is taken per distinct name.
-					if (mp.dominion == 1 && !mp.name.NTSearchStrList(name))
+					if (mp.dominion == 1 && !mp.name.NTSearchStrList(names))
                     {
-                        name.Add(mp.name);
+                        names.Add(mp.name);
 					}
 				}
-				return name.Count;
+				return names.Count;
             }
         }
         
@@ -1132,9 +1130,7 @@ namespace DataSet
 		{
             // selectID is used as an index into mapBase, so it must equal the list position and
             // must not be -1.
-            MapBaseDataSet m = mapBase[selectID];
-            bool b = m.CheckEnemyDeathEventBattle();
-            return b ? true : false;
+            return mapBase[selectID].CheckEnemyDeathEventBattle();
         }
 
 		/// <summary>

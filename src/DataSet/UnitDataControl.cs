@@ -373,7 +373,7 @@ namespace DataSet
                 sortlist.Sort((a, b) => { return b.ranking.kill - a.ranking.kill; });
             }
 
-            List<string> result = HDDataSetDef.SetInitialize<string>(30, HDDataSetDef.NULL);
+            List<string> result = HDDataSetDef.SetInitialize<string>(HDDataSetDef.RANKINGCOUNT, HDDataSetDef.NULL);
             // Caps the number of slots used at RANKINGCOUNT. Example: 4 units give 12 slots, which
             // fill 4 triplets.
             int max = sortlist.Count * 3 < HDDataSetDef.RANKINGCOUNT ? sortlist.Count * 3 : HDDataSetDef.RANKINGCOUNT;
