@@ -88,8 +88,7 @@ namespace DataSet
 		/// </summary>
 		public override object Clone()
 		{
-			AbilityBase ret = (AbilityBase)this.MemberwiseClone();
-			return	(object)ret;
+			return	this.MemberwiseClone();
 		}
 	}
 }

@@ -84,8 +84,7 @@ namespace DataSet
 		/// </summary>
 		public virtual object Clone()
 		{
-			AbilityData ret = (AbilityData)this.MemberwiseClone();
-			return	(object)ret;
+			return	this.MemberwiseClone();
 		}
 		/// <summary>
 		/// 足し算
@@ -166,10 +165,10 @@ namespace DataSet
 		/// <param name="mag"></param>
 		public void EncMag( float mag )
 		{
-			pow = (int)((float)pow * mag);
-			def = (int)((float)def * mag);
-			spd = (int)((float)spd * mag);
-			wis = (int)((float)wis * mag);
+			pow = (int)(pow * mag);
+			def = (int)(def * mag);
+			spd = (int)(spd * mag);
+			wis = (int)(wis * mag);
 		}
 
 		/// <summary>

@@ -158,7 +158,7 @@ namespace DataSet
 			BaseInfo ret = (BaseInfo)this.MemberwiseClone();
 			ret._coefficient = new List<float>( this._coefficient );
 			ret._type = new List<int>( this._type );
-			return	(object)ret;
+			return	ret;
 		}
 	}
 }

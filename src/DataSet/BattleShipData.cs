@@ -156,7 +156,7 @@ namespace DataSet
 			{
 				ret._shipSkill.Add( ( SkillData )item.Clone() );
 			}
-			return	(object)ret;
+			return	ret;
 		}
 
 		/// <summary>

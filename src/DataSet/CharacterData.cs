@@ -215,7 +215,7 @@ namespace DataSet
 			// Only image gets a new list; the clone still shares the exID list with the source.
 			CharacterData ret = (CharacterData)this.MemberwiseClone();
 			ret._image = new List<string>(this._image);
-			return	(object)ret;
+			return	ret;
 		}
 	}
 }

@@ -55,9 +55,9 @@ namespace DataSet
         /// </summary>
         public double[] Dec()
         {
-            if (time == 0)
+            if (time == HDDataSetDef.MINTIME)
             {
-                time = 1;
+                time = HDDataSetDef.MAXTIME;
                 if (week == HDDataSetDef.MINWEEK)
                 {
                     week = HDDataSetDef.MAXWEEK;
@@ -69,7 +69,7 @@ namespace DataSet
             }
             else
             {
-                time = 0;
+                time = HDDataSetDef.MINTIME;
             }
             return GetTime;
         }
@@ -214,7 +214,7 @@ namespace DataSet
         /// </summary>
         public object Clone()
         {
-            return (WeekTime)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
         #endregion
     }
