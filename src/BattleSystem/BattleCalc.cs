@@ -33,7 +33,7 @@ namespace BattleSystem
 			battleStartFlg = true;
 		}
 
-		public void InitBattleCalc( bool flag ) {
+		public void InitBattleCalc( bool skipTags ) {
 			UserData ud = GameDatas.Instance.userData;
 			battleDivision = new List<DivisionData> { ud.Divisions.player[gamedata.battling[0]], ud.Divisions.enemy[gamedata.battling[1]] };
 			tags = new List<string>();
@@ -51,7 +51,7 @@ namespace BattleSystem
 				d.InitDividsionField();
 			}
 			SetTarget();
-			if ( !flag ) {
+			if ( !skipTags ) {
 				tags.AddRange(battleDivision[0].TagMake(Enemy2PlayerTarget, 0));
 				tags.AddRange(battleDivision[1].TagMake(Player2EnemyTarget, 0));
 				tags.Add(gamedata.weekTime.GetTag(gamedata.battleRound));
@@ -79,9 +79,9 @@ namespace BattleSystem
 
 		public void GetInitiative() {
 			order = new List<int>();
-			for ( int i = 0; i < 12; i++ ) {
-				if ( battleDivision[i / 6].CheckAlive(i % 6) ) {
-					order.Add(i / 6 * 10 + i % 6);
+			for ( int i = 0; i < 2 * HDDataSetDef.DIVISIONDATA_DIVS; i++ ) {
+				if ( battleDivision[i / HDDataSetDef.DIVISIONDATA_DIVS].CheckAlive(i % HDDataSetDef.DIVISIONDATA_DIVS) ) {
+					order.Add(i / HDDataSetDef.DIVISIONDATA_DIVS * 10 + i % HDDataSetDef.DIVISIONDATA_DIVS);
 				}
 			}
 			order = order.OrderByDescending(o => UnitOf(o).SPD).ToList();
@@ -133,7 +133,7 @@ namespace BattleSystem
 		public List<int> TotalPayment() {
 			List<int> r = new List<int>(new int[5]);
 			if ( gamedata.result[0] < 0 ) {
-				for ( int i = 0; i < 6; i++ ) {
+				for ( int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++ ) {
 					if ( battleDivision[1].CheckDeath(i) ) {
 						r[(int)RESOURCE.JUNK] += battleDivision[1].unit[i].cost;
 						r[4]++;
@@ -236,8 +236,8 @@ namespace BattleSystem
 		}
 
 		// difference: remaining HP % of each side; barrier against the side's max HP; force against its tactic's cost.
-		public IEnumerable<string> SetUpDate( bool flag ) {
-			string c = flag ? " cutin" : HDDataSetDef.NULL;
+		public IEnumerable<string> SetUpDate( bool cutin ) {
+			string c = cutin ? " cutin" : HDDataSetDef.NULL;
 			List<string> ret = new List<string> { "difference value=" + HpRate(battleDivision[0]) + "/" + HpRate(battleDivision[1]) + c };
 			for ( int i = 0; i < 2; i++ ) {
 				DivisionData d = battleDivision[i];
@@ -279,7 +279,7 @@ namespace BattleSystem
 		// One medallion entry per kind of enemy unit defeated.
 		public IEnumerable<string> CheckMedallion() {
 			DivisionData e = battleDivision[1];
-			return Enumerable.Range(0, 6).Where(i => e.CheckDeath(i)).GroupBy(i => e.unit[i].unitDatas.name)
+			return Enumerable.Range(0, HDDataSetDef.DIVISIONDATA_DIVS).Where(i => e.CheckDeath(i)).GroupBy(i => e.unit[i].unitDatas.name)
 				.Select(g => "11" + g.Key + ";" + g.Count()).ToList();
 		}
 
@@ -288,7 +288,7 @@ namespace BattleSystem
 			DivisionData e = battleDivision[1];
 			List<string> ret = new List<string>();
 			if ( e.CheckAllDeath() ) {
-				ret.Add("11" + RESOURCE.INGOT + ";" + Enumerable.Range(0, 6).Where(i => e.CheckUnit(i)).Sum(i => e.unit[i].unitDatas.pay));
+				ret.Add("11" + RESOURCE.INGOT + ";" + Enumerable.Range(0, HDDataSetDef.DIVISIONDATA_DIVS).Where(i => e.CheckUnit(i)).Sum(i => e.unit[i].unitDatas.pay));
 			}
 			return ret;
 		}
@@ -309,7 +309,7 @@ namespace BattleSystem
 
 		public string TagViewUnit() {
 			DivisionData p = battleDivision[0];
-			int i = p.CheckUnit(p.leader) ? p.leader : Array.FindIndex(p.divs, x => x > -1);
+			int i = p.CheckUnit(p.leader) ? p.leader : Array.FindIndex(p.divs, x => x > HDDataSetDef.NONINDEX);
 			UnitData u = p.unit[i];
 			return "makeViewUnit file=" + u.unitDatas.image1[0] + " name=" + u.unique + " script=" + u.unitDatas.winComm[CoreSystem.TextResource.IndexMode];
 		}
@@ -343,14 +343,14 @@ namespace BattleSystem
 		}
 
 		private static string Icons( DivisionData d ) {
-			return string.Join("/", Enumerable.Range(0, 6).Select(i => !d.CheckUnit(i) ? HDDataSetDef.NULL
+			return string.Join("/", Enumerable.Range(0, HDDataSetDef.DIVISIONDATA_DIVS).Select(i => !d.CheckUnit(i) ? HDDataSetDef.NULL
 				: d.unit[i].unitDatas.image1[0] + ( d.unit[i].DEATH ? "*" : HDDataSetDef.NULL )));
 		}
 
 		private string Battles() {
 			DivisionData e = battleDivision[1];
 			FieldMapSaveSet map = GameDatas.Instance.userData.fieldMap;
-			return battleDivision[0].unique + "/" + e.unique + "/" + ( map != null && e.position > -1 ? map.mapBase[e.position].name : HDDataSetDef.NULL );
+			return battleDivision[0].unique + "/" + e.unique + "/" + ( map != null && e.position > HDDataSetDef.NONPOSITION ? map.mapBase[e.position].name : HDDataSetDef.NULL );
 		}
 
 		// Runs skills on fresh D/Q counters, applies the counters, and gives the update tags when anything changed.

@@ -177,12 +177,12 @@ namespace BattleSystem {
             List<DataSet.TitleDataSet> ti = BinaryLoad.ReadDataSet<DataSet.TitleDataSet>();
             // The unit count is clamped to the range 1 to 6. For example, 0 becomes 1 and 9
             // becomes 6.
-            uni					= uni<1?1:uni>6?6:uni;
+            uni					= uni<1?1:uni>HDDataSetDef.DIVISIONDATA_DIVS?HDDataSetDef.DIVISIONDATA_DIVS:uni;
             for ( int i = 0; i < uni; i++ ) {
                 d.SetUnit(i, GameDatas.Instance.userData.UnitData.player.Find(a => a.id == "m950" + i));
 
                 // A slot whose unit lookup failed has a divs value of -1 and is skipped.
-                if ( d.divs[i] == -1 ) {
+                if ( d.divs[i] == HDDataSetDef.NONINDEX ) {
                     continue;
                 }
                 d.unit[i].SetExp(1);
@@ -206,17 +206,17 @@ namespace BattleSystem {
             d.role				= 2;
             d.move				= 0;
             d.ai				= 0;
-            d.reinforcements	= -1;
+            d.reinforcements	= HDDataSetDef.NONREINFORCEMENTS;
             d.force				= 0;
-            uni					= uni<1?1:uni>6?6:uni;
+            uni					= uni<1?1:uni>HDDataSetDef.DIVISIONDATA_DIVS?HDDataSetDef.DIVISIONDATA_DIVS:uni;
             List<DataSet.UnitDataSet> li = BinaryLoad.ReadDataSet<DataSet.UnitDataSet>();
             for ( int i = 0; i < uni; i++ ) {
                 DataSet.UnitDataSet u = li.Find(a => a.id == "m960" + i);
                 d.divs[i].name		= u.name;
                 d.divs[i].id		= u.id;
                 d.divs[i].level		= 1;
-                d.divs[i].items[0]	= -1;
-                d.divs[i].items[1]	= -1;
+                d.divs[i].items[0]	= HDDataSetDef.NONINDEX;
+                d.divs[i].items[1]	= HDDataSetDef.NONINDEX;
             }
             DataSet.DivisionData newd = new DataSet.DivisionData(d);
             GameDatas.Instance.userData.Divisions.enemy.Add(newd);
@@ -486,7 +486,7 @@ namespace BattleSystem {
         private void checkProc2() {
             List<DataSet.DivisionData> divisions = bc.battleDivision;
             for ( int i0 = 0; i0 < 2; i0++ ) {
-                for ( int i1 = 0; i1 < 6; i1++ ) {
+                for ( int i1 = 0; i1 < HDDataSetDef.DIVISIONDATA_DIVS; i1++ ) {
                     if ( divisions[i0].CheckUnit(i1) ) {
                         Debug.Log(
                                   i0+"-"+i1+(divisions[i0].CheckDeath(i1)?"死亡":"生存")+"    exp% = "+(int)(divisions[i0].
@@ -751,7 +751,7 @@ namespace BattleSystem {
                             // gamedata.scriptEvents flag for that index.
                             if ( m_ViewBase.scriptEvent == 0
                                  && GameDatas.Instance.userData.Divisions.enemy[gamedata.battling[1]]
-                                                              .enemyDivision.script > -1
+                                                              .enemyDivision.script > HDDataSetDef.NONINDEX
                                  && m_ViewBase.scriptEvent == 0
                                  && !gamedata.scriptEvents[GameDatas.Instance.userData.Divisions.enemy[gamedata
                                                               .battling[1]]
@@ -1054,7 +1054,7 @@ namespace BattleSystem {
                             case HDDataSetDef.ENUMMODE1.BATTLE_START: // 戦闘開始
                                 Debug.Log("戦闘開始:"+m_battleUiHandler.commandMode);
                                 procWaitSwitch                = 4; // 戦闘処理OKに移行
-                                m_battleUiHandler.commandMode = 0;
+                                m_battleUiHandler.commandMode = (int)HDDataSetDef.ENUMMODE1.BATTLE_START;
                                 CoreSystem.SoundManager5.Instance.PlaySound(string.Empty,
                                                                             "se/SE0850_systemse.06", 0f);
                                 break;
@@ -1202,7 +1202,7 @@ namespace BattleSystem {
                         } else {
                             Debug.Log("コマンドモード");
                             procWaitSwitch                = 1;
-                            m_battleUiHandler.commandMode = -1;
+                            m_battleUiHandler.commandMode = (int)HDDataSetDef.ENUMMODE1.WAITE;
                             m_battleUiHandler.ButtonInteractive(true);
                         }
 
@@ -1272,7 +1272,7 @@ namespace BattleSystem {
                         case BattleProc.戦闘前会話:
                             Debug.Log("戦闘前会話");
                             if ( GameDatas.Instance.userData.Divisions.enemy[gamedata.battling[1]].enemyDivision.script
-                                 > -1 ) {
+                                 > HDDataSetDef.NONINDEX ) {
                                 tagCode   = bc.PreScriptEvent(GameDatas.Instance.userData.Divisions.enemy[gamedata.
                                                                           battling[1]].enemyDivision.script);
                                 procScript = true;
@@ -1471,7 +1471,6 @@ namespace BattleSystem {
                 bc.battleDivision[0].SetUnitLocation();
                 bc.battleDivision[1].RestoreDivs();
                 bc.battleDivision[1].SetUnitLocation();
-                int retry = gamedata.result[1];
                 gamedata.battleSettingData.RemoveAt(0);
                 Debug.Log("戦闘セットデータ数："+gamedata.battleSettingData.Count);
                 if ( gamedata.battleSettingData.Count > 0 ) {
@@ -1507,7 +1506,7 @@ namespace BattleSystem {
                 battleProc                    = BattleProc.報酬スキル効果;
                 // The value 3 is the retreat result that the later result check reads from
                 // commandMode.
-                m_battleUiHandler.commandMode = 3; // 逃げる
+                m_battleUiHandler.commandMode = (int)HDDataSetDef.ENUMMODE1.ESCAPE; // 逃げる
                 procWaitSwitch                = 4;
                 Debug.Log("procWaitSwitch="+procWaitSwitch);
             }
