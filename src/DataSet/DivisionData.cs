@@ -316,14 +316,14 @@ namespace DataSet {
 		{
 			get
 			{
-				UnitData[] array = new UnitData[6];
+				UnitData[] units = new UnitData[HDDataSetDef.DIVISIONDATA_DIVS];
 				List<UnitData> list = this._dominion == 1 ? GameDatas.Instance.userData.UnitData.player : GameDatas.Instance.userData.UnitData.enemy;
-				for(int i = 0; i < 6; i++) {
+				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
 					if(this._divs[i] != HDDataSetDef.NONINDEX) {
-						array[i] = list[this._divs[i]];
+						units[i] = list[this._divs[i]];
 					}
 				}
-				return array;
+				return units;
 			}
 		}
 
@@ -536,7 +536,7 @@ namespace DataSet {
 		{
 			get
 			{
-				return this.position != -1;
+				return this.position != HDDataSetDef.NONPOSITION;
 			}
 		}
 
@@ -580,7 +580,7 @@ namespace DataSet {
 		{
 			get
 			{
-				Double total = (Double)0f;
+				Double total = 0d;
 				for(int i = 0; i < this.divs.Length; i++) {
 					if(this.CheckAlive(i)) {
 						total += (double)this.unit[i].WIS;
@@ -588,7 +588,7 @@ namespace DataSet {
 				}
 				// The square root of the total WIS of living units, capped at 25. For example a
 				// total WIS of 400 gives 20, and anything from 625 upward gives 25.
-				return (Double)(total.Sqrt >= 25d ? 25d : total.Sqrt);
+				return total.Sqrt >= 25d ? 25d : total.Sqrt;
 			}
 		}
 
@@ -637,7 +637,7 @@ namespace DataSet {
 			this._trick = new List<SkillData>();
 			// unit reads this._divs, already copied above, so the leader lookup sees the new
 			// roster.
-			if(this._leader != -1) {
+			if(this._leader != HDDataSetDef.NONLEADER) {
 				foreach(SkillData skillData in this.unit[this.leader].trick) {
 					this._trick.Add((SkillData)skillData.Clone());
 				}
@@ -672,7 +672,7 @@ namespace DataSet {
 			this._target = dat.target;
 			this._divs = dat.divs.Clone() as Int32[];
 			this._trick = new List<SkillData>();
-			if(this._leader != -1) {
+			if(this._leader != HDDataSetDef.NONLEADER) {
 				foreach(SkillData skillData in this.unit[this._leader].trick) {
 					this._trick.Add((SkillData)skillData.Clone());
 				}
@@ -708,14 +708,14 @@ namespace DataSet {
 			this._index = dat.index;
 			this._unique = dat.unique;
 			this._leader = dat.leader;
-			this._position = -1;
-			this._positionback = -1;
+			this._position = HDDataSetDef.NONPOSITION;
+			this._positionback = HDDataSetDef.NONPOSITION;
 			this._move = dat.move;
 			this._reinforcements = dat.reinforcements;
 			this._target = 0;
 			this._dominion = dat.dominion;
 			this._divs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
-			for(int i = 0; i < 6; i++) {
+			for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
 				this._divs[i] = GameDatas.Instance.userData.UnitData.enemy.FindIndex(ud => ud.division == this._index && ud.location == i);
 			}
 			this._force = dat.force;
@@ -825,7 +825,7 @@ namespace DataSet {
 			int power = 0;
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckAlive(i)) {
-					list.AddRange((IEnumerable<SkillConfig.SkillBase>)this.unit[i].skills.skills.TrickSkillCount(idlst));
+					list.AddRange(this.unit[i].skills.skills.TrickSkillCount(idlst));
 				}
 			}
 			foreach(SkillConfig.SkillBase skill in list) {
@@ -844,7 +844,7 @@ namespace DataSet {
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					for(int j = 0; j < HDDataSetDef.STRF001007.Count; j++) {
-						list[j].sblst.AddRange((IEnumerable<SkillConfig.SkillBase>)this.unit[i].skills.skills.TrickSkillCount(HDDataSetDef.STRF001007[j]));
+						list[j].sblst.AddRange(this.unit[i].skills.skills.TrickSkillCount(HDDataSetDef.STRF001007[j]));
 					}
 				}
 			}
@@ -867,7 +867,7 @@ namespace DataSet {
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					for(int j = 0; j < HDDataSetDef.STRT039.Count; j++) {
-						list[j].sblst.AddRange((IEnumerable<SkillConfig.SkillBase>)this.unit[i].skills.skills.TrickSkillCount(HDDataSetDef.STRT039[j]));
+						list[j].sblst.AddRange(this.unit[i].skills.skills.TrickSkillCount(HDDataSetDef.STRT039[j]));
 					}
 				}
 			}
@@ -913,7 +913,7 @@ namespace DataSet {
 
 		public SkillData GetTrick()
 		{
-			if(this.leader == -1) {
+			if(this.leader == HDDataSetDef.NONLEADER) {
 				return null;
 			}
 			return this.unit[this.leader].trick[0];
@@ -971,8 +971,8 @@ namespace DataSet {
 					abilityTrick.AddAll(this.unit[i].POW, this.unit[i].DEF, this.unit[i].SPD, this.unit[i].WIS, this.unit[i].HP);
 				}
 			}
-			// Always divides the summed stats by 6, so empty slots lower the average.
-			abilityTrick.DivAll(6);
+			// Always divides the summed stats by the slot count, so empty slots lower the average.
+			abilityTrick.DivAll(HDDataSetDef.DIVISIONDATA_DIVS);
 			return abilityTrick;
 		}
 
@@ -992,47 +992,47 @@ namespace DataSet {
 
 		public int SubHP(int idx, int damage)
 		{
-			int num = 0;
+			int absorbed = 0;
 			if(damage > 0) {
 				Debug.Log("ダメージ.SubHP(" + idx + ", " + damage + ")");
 				// Damage is absorbed by the barrier first. The return value is the amount
 				// absorbed, which is the whole damage when the barrier covers it.
 				if(this.barrier < damage) {
-					num = this.barrier;
+					absorbed = this.barrier;
 					this.unit[idx].hp.now -= damage - this.barrier;
 					this.barrier = 0;
 					if(this.unit[idx].DEATH) {
-						this.RemoveDeathUnitSkill(idx, -1);
+						this.RemoveDeathUnitSkill(idx, HDDataSetDef.NONDIVISION);
 					}
 				} else {
-					num = damage;
+					absorbed = damage;
 					this.barrier -= damage;
 				}
 			} else {
 				Debug.Log("回復.SubHP(" + idx + ", " + damage + ")");
 				this.unit[idx].hp.now -= damage;
 			}
-			return num;
+			return absorbed;
 		}
 
 		public int Sub1HP(int idx, int damage)
 		{
-			int num = 0;
+			int absorbed = 0;
 			if(damage > 0) {
 				if(this.barrier < damage) {
-					num = this.barrier;
+					absorbed = this.barrier;
 					// Same barrier rule as SubHP, but the HP loss goes through Sub1, and dead
 					// units keep their cross-unit skills.
 					this.unit[idx].hp.Sub1(damage - this.barrier);
 					this.barrier = 0;
 				} else {
-					num = damage;
+					absorbed = damage;
 					this.barrier -= damage;
 				}
 			} else {
 				this.unit[idx].hp.now -= damage;
 			}
-			return num;
+			return absorbed;
 		}
 
 		public void BTL_InitCalcL1M1N1()
@@ -1098,27 +1098,25 @@ namespace DataSet {
 			// The shift is taken modulo the slot count, so a shift that is a multiple of the count
 			// does nothing. Each old slot i moves to (i + shift) mod count. Leader and tactics
 			// user are remapped once each, the first time their old slot is visited.
-			int num = shift % HDDataSetDef.DIVISIONDATA_DIVS;
-			bool flag = false;
-			bool flag2 = false;
-			if(num > 0) {
-				List<int> list = HDDataSetDef.SetInitialize<System.Int32>(6, -1);
+			int newSlot = shift % HDDataSetDef.DIVISIONDATA_DIVS;
+			bool leaderMoved = false;
+			bool userMoved = false;
+			if(newSlot > 0) {
+				List<int> oldDivs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX);
 				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
-					list[i] = this.divs[i];
+					oldDivs[i] = this.divs[i];
 				}
 				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
-					this.divs[num] = list[i];
-					if(!flag && this.leader == i) {
-						this.leader = num;
-						flag = true;
+					this.divs[newSlot] = oldDivs[i];
+					if(!leaderMoved && this.leader == i) {
+						this.leader = newSlot;
+						leaderMoved = true;
 					}
-					if(this.tactics.index > HDDataSetDef.NONINDEX && !flag2 && this.tactics.user == i) {
-						this.tactics.user = num;
-						flag2 = true;
+					if(this.tactics.index > HDDataSetDef.NONINDEX && !userMoved && this.tactics.user == i) {
+						this.tactics.user = newSlot;
+						userMoved = true;
 					}
-					int next = num + 1;
-					num = next;
-					num = (next >= HDDataSetDef.DIVISIONDATA_DIVS) ? 0 : num;
+					newSlot = (newSlot + 1 >= HDDataSetDef.DIVISIONDATA_DIVS) ? 0 : newSlot + 1;
 				}
 				this.SetUnitLocation();
 			}
@@ -1191,45 +1189,45 @@ namespace DataSet {
 		public void SetUnitPlayerEx(int divsIndex, UnitData ud)
 		{
 			UnitDataControl unitData = GameDatas.Instance.userData.UnitData;
-			System.Int32 num = -1;
-			System.Int32 num2 = -1;
-			System.Int32 num3 = -1;
-			System.Int32 num4 = this.leader;
-			if(ud.division != -1) {
-				num3 = ud.division;
-				num2 = ud.location;
-				DivisionData divisionData = GameDatas.Instance.userData.Divisions.player[num3];
-				divisionData.RemoveUnit(ud.location, false);
-				divisionData.AutoLeaderSet();
+			System.Int32 displacedUnitIndex = HDDataSetDef.NONINDEX;
+			System.Int32 oldLocation = -1;
+			System.Int32 oldDivisionIndex = HDDataSetDef.NONDIVISION;
+			System.Int32 oldLeader = this.leader;
+			if(ud.division != HDDataSetDef.NONDIVISION) {
+				oldDivisionIndex = ud.division;
+				oldLocation = ud.location;
+				DivisionData oldDivision = GameDatas.Instance.userData.Divisions.player[oldDivisionIndex];
+				oldDivision.RemoveUnit(ud.location, false);
+				oldDivision.AutoLeaderSet();
 				this.dominion = 1;
-				if(divisionData.leader == -1) {
-					divisionData.ClearForce();
+				if(oldDivision.leader == HDDataSetDef.NONLEADER) {
+					oldDivision.ClearForce();
 				}
 			}
 			if(this.CheckUnit(divsIndex)) {
-				num = this.unit[divsIndex].index;
+				displacedUnitIndex = this.unit[divsIndex].index;
 				this.RemoveUnit(divsIndex, false);
 				this.dominion = 1;
 			}
 			this.divs[divsIndex] = ud.index;
 			this.SetUnitDivision();
 			this.unit[divsIndex].SetBaseSkill(ud.unitDatas, 0);
-			if(num4 == divsIndex) {
+			if(oldLeader == divsIndex) {
 				this.SetLeader(divsIndex);
-			} else if(num4 == HDDataSetDef.NONINDEX) {
+			} else if(oldLeader == HDDataSetDef.NONINDEX) {
 				this.AutoLeaderSet();
 			}
 			// When a unit is taken from another player division and the target slot was occupied,
 			// the displaced unit is sent back to the vacated slot, and that division's leader is
 			// rechosen.
-			if(num3 != -1 && num != -1) {
-				DivisionData divisionData2 = GameDatas.Instance.userData.Divisions.player[num3];
-				divisionData2.divs[num2] = num;
-				divisionData2.SetUnitDivision();
-				divisionData2.unit[num2].SetBaseSkill(divisionData2.unit[num2].unitDatas, 0);
-				divisionData2.AutoLeaderSet();
-				if(divisionData2.leader == -1) {
-					divisionData2.ClearForce();
+			if(oldDivisionIndex != HDDataSetDef.NONDIVISION && displacedUnitIndex != HDDataSetDef.NONINDEX) {
+				DivisionData oldDivision = GameDatas.Instance.userData.Divisions.player[oldDivisionIndex];
+				oldDivision.divs[oldLocation] = displacedUnitIndex;
+				oldDivision.SetUnitDivision();
+				oldDivision.unit[oldLocation].SetBaseSkill(oldDivision.unit[oldLocation].unitDatas, 0);
+				oldDivision.AutoLeaderSet();
+				if(oldDivision.leader == HDDataSetDef.NONLEADER) {
+					oldDivision.ClearForce();
 				}
 			}
 		}
@@ -1267,7 +1265,7 @@ namespace DataSet {
 
 		public void RemoveDeathUnitSkill(int unitIndex, int divIndex)
 		{
-			int division = (divIndex == -1) ? this.index : divIndex;
+			int division = (divIndex == HDDataSetDef.NONDIVISION) ? this.index : divIndex;
 			for(int i = 0; i < this.divs.Length; i++) {
 				// Each remaining unit drops skills granted by the unit being removed; the unit's
 				// own slot is skipped.
@@ -1279,7 +1277,7 @@ namespace DataSet {
 
 		public void AutoLeaderSet()
 		{
-			if(this.leader == -1) {
+			if(this.leader == HDDataSetDef.NONLEADER) {
 				for(int i = 0; i < this.divs.Length; i++) {
 					if(this.CheckUnit(i)) {
 						this.SetLeader(i);
@@ -1352,7 +1350,7 @@ namespace DataSet {
 				unitData.SetBaseSkill(unitData.unitDatas, this.dominions);
 				this.divs[divsIndex] = HDDataSetDef.NONINDEX;
 				if(this.leader == divsIndex) {
-					this.leader = -1;
+					this.leader = HDDataSetDef.NONLEADER;
 					this._trick = HDDataSetDef.SetInitialize<SkillData>(HDDataSetDef.DIVISIONDATA_TRICK);
 				}
 				if(this.tactics.user == divsIndex) {
@@ -1412,7 +1410,7 @@ namespace DataSet {
 
 		public bool CheckDivision()
 		{
-			return this.leader != -1;
+			return this.leader != HDDataSetDef.NONLEADER;
 		}
 
 		public int GetDominion()
@@ -1456,10 +1454,10 @@ namespace DataSet {
 		{
 			int result = 0;
 			switch(selectTarget) {
-				case 1:
+				case (int)HDDataSetDef.ENUMTARGET.リーダー:
 				result = this.leader;
 				break;
-				case 2:
+				case (int)HDDataSetDef.ENUMTARGET.コスト:
 				// Mode 2 takes the highest-cost slot and the default takes the lowest DEF*HP. Both
 				// skip empty slots.
 				result = this.unit.Select((dat, idx) => new { idx, dat }).Where(x => x.dat != null)
@@ -1476,9 +1474,9 @@ namespace DataSet {
 		public List<Float> GetDivsWisHPTotalHPMax()
 		{
 			List<Float> list = new List<Float>();
-			list.Add((Float)0f);
-			list.Add((Float)0f);
-			list.Add((Float)0f);
+			list.Add(0f);
+			list.Add(0f);
+			list.Add(0f);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					list[0] = list[0] + (float)this.unit[i].WIS;
@@ -1535,7 +1533,7 @@ namespace DataSet {
 			for(int i = 0; i < this.fieldmap.mapBase.Count; i++) {
 				if(this.fieldmap.mapBase[i].dominion == dominion) {
 					for(int j = 0; j < this.fieldmap.mapBase[i].corps.Length; j++) {
-						if(this.fieldmap.mapBase[i].corps[j] == -1) {
+						if(this.fieldmap.mapBase[i].corps[j] == HDDataSetDef.NONDIVISION) {
 							list.Add(i);
 							break;
 						}
@@ -1614,7 +1612,7 @@ namespace DataSet {
 		private int ChangeTarget(int targetNo)
 		{
 			int num = targetNo;
-			bool flag = false;
+			bool found = false;
 			if(targetNo > 2) {
 				num -= 3;
 				if(!this.CheckAlive(num)) {
@@ -1624,19 +1622,18 @@ namespace DataSet {
 							candidate++;
 						} else {
 							int prev = candidate - 1;
-							candidate = prev;
-							candidate = prev < 0 ? 2 : candidate;
+							candidate = prev < 0 ? 2 : prev;
 						}
 						if(this.CheckAlive(candidate)) {
 							num = candidate;
-							flag = true;
+							found = true;
 							break;
 						}
 					}
 				} else {
-					flag = true;
+					found = true;
 				}
-				if(!flag) {
+				if(!found) {
 					num = targetNo;
 				}
 			}
@@ -1659,14 +1656,14 @@ namespace DataSet {
 				if(this.CheckAlive(next)) {
 					num = next;
 					this.battle.targetBackUp = targetNo;
-					this.battle.changeTargetSkill = 0;
+					this.battle.changeTargetSkill = (int)HDDataSetDef.ENUMCHECKTARGETDEF.標的後逸;
 				}
 				break;
 				case HDDataSetDef.ENUMCHECKTARGETDEF.前進防御:
 				if(this.CheckAlive(next) && !this.CheckAbnormal(next)) {
 					num = next;
 					this.battle.targetBackUp = targetNo;
-					this.battle.changeTargetSkill = 1;
+					this.battle.changeTargetSkill = (int)HDDataSetDef.ENUMCHECKTARGETDEF.前進防御;
 				}
 				break;
 				case HDDataSetDef.ENUMCHECKTARGETDEF.防御布陣:
@@ -1674,10 +1671,10 @@ namespace DataSet {
 				// is alive, not abnormal and has skill flag 2 set. targetBackUp and
 				// changeTargetSkill record the swap.
 				for(int i = 0; i < targetNo; i++) {
-					if(this.CheckAlive(i) && i < tcsf.Count && tcsf[i].skillFlg[2] && !this.CheckAbnormal(i)) {
+					if(this.CheckAlive(i) && i < tcsf.Count && tcsf[i].skillFlg[(int)HDDataSetDef.ENUMCHECKTARGETDEF.防御布陣] && !this.CheckAbnormal(i)) {
 						num = i;
 						this.battle.targetBackUp = targetNo;
-						this.battle.changeTargetSkill = 2;
+						this.battle.changeTargetSkill = (int)HDDataSetDef.ENUMCHECKTARGETDEF.防御布陣;
 						break;
 					}
 				}
@@ -1690,28 +1687,28 @@ namespace DataSet {
 		{
 			TargetCheckSkillFlg targetCheckSkillFlg = new TargetCheckSkillFlg();
 			List<TargetCheckSkillFlg> list = HDDataSetDef.SetInitialize<TargetCheckSkillFlg>(defdd.divs.Length);
-			int num = targetNo;
-			bool flag = false;
+			int newTarget = targetNo;
+			bool forwardDefenceApplied = false;
 			for(int i = 0; i < defdd.divs.Length; i++) {
 				if(defdd.CheckAlive(i)) {
 					list[i].skillFlg = defdd.unit[i].skills.skills.TargetCheckSkillDef();
 				}
 			}
-			if(list[num].CheckFlg(HDDataSetDef.ENUMCHECKTARGETDEF.標的後逸) && enableEffect[0]) {
-				num = defdd.ChangeTargetSkill(num, HDDataSetDef.ENUMCHECKTARGETDEF.標的後逸, null);
+			if(list[newTarget].CheckFlg(HDDataSetDef.ENUMCHECKTARGETDEF.標的後逸) && enableEffect[0]) {
+				newTarget = defdd.ChangeTargetSkill(newTarget, HDDataSetDef.ENUMCHECKTARGETDEF.標的後逸, null);
 			} else {
-				int next = num + 1 >= this.divs.Length ? 0 : num + 1;
-				if(defdd.CheckAlive(next) && list[next].skillFlg[1] && enableEffect[1] && !list[next].skillFlg[3] && !list[next].skillFlg[4]) {
-					num = defdd.ChangeTargetSkill(num, HDDataSetDef.ENUMCHECKTARGETDEF.前進防御, null);
-					flag = true;
+				int next = newTarget + 1 >= this.divs.Length ? 0 : newTarget + 1;
+				if(defdd.CheckAlive(next) && list[next].skillFlg[(int)HDDataSetDef.ENUMCHECKTARGETDEF.前進防御] && enableEffect[1] && !list[next].skillFlg[3] && !list[next].skillFlg[4]) {
+					newTarget = defdd.ChangeTargetSkill(newTarget, HDDataSetDef.ENUMCHECKTARGETDEF.前進防御, null);
+					forwardDefenceApplied = true;
 				}
 				// targetCheckSkillFlg is freshly constructed with all flags false, so CheckFlgAny
-				// is false here and this branch depends only on flag and enableEffect[2].
-				if(!flag && !targetCheckSkillFlg.CheckFlgAny() && enableEffect[2]) {
-					num = defdd.ChangeTargetSkill(num, HDDataSetDef.ENUMCHECKTARGETDEF.防御布陣, list);
+				// is false here and this branch depends only on forwardDefenceApplied and enableEffect[2].
+				if(!forwardDefenceApplied && !targetCheckSkillFlg.CheckFlgAny() && enableEffect[2]) {
+					newTarget = defdd.ChangeTargetSkill(newTarget, HDDataSetDef.ENUMCHECKTARGETDEF.防御布陣, list);
 				}
 			}
-			return num;
+			return newTarget;
 		}
 
 		public void SetSelectTargetComand(int targetIndex)
@@ -1751,16 +1748,14 @@ namespace DataSet {
 		public bool CheckSelectTarget(DivisionData enemy)
 		{
 			int selectTarget = this.GetSelectTarget();
-			bool flag = true;
+			bool valid = true;
 			if(!enemy.CheckAlive(selectTarget)) {
-				int num;
 				// When the selected unit is dead or gone, the manual-selection bits are cleared and
 				// the low byte is kept, and the method returns false. A living selection is kept.
-				this.target = num = this.target & 255;
-				this.target = num;
-				flag = false;
+				this.target = this.target & 255;
+				valid = false;
 			}
-			return flag;
+			return valid;
 		}
 
 		public int GetTargetSelect()
@@ -1813,26 +1808,26 @@ namespace DataSet {
 
 		private List<UnitData> SortTargetTodome(List<UnitData> dat)
 		{
-			List<UnitData> list = new List<UnitData>();
-			List<UnitData> list2 = new List<UnitData>();
+			List<UnitData> remaining = new List<UnitData>();
+			List<UnitData> sorted = new List<UnitData>();
 			UnitData weakest;
 			int weakestIndex;
 			foreach(UnitData unitData in dat) {
-				list.Add(new UnitData(unitData));
+				remaining.Add(new UnitData(unitData));
 			}
-			while(list.Count > 0) {
-				weakest = list[0];
+			while(remaining.Count > 0) {
+				weakest = remaining[0];
 				weakestIndex = 0;
-				for(int i = 1; i < list.Count; i++) {
-					if(weakest.UNITFORCE > list[i].UNITFORCE) {
-						weakest = list[i];
+				for(int i = 1; i < remaining.Count; i++) {
+					if(weakest.UNITFORCE > remaining[i].UNITFORCE) {
+						weakest = remaining[i];
 						weakestIndex = i;
 					}
 				}
-				list2.Add(new UnitData(weakest));
-				list.RemoveAt(weakestIndex);
+				sorted.Add(new UnitData(weakest));
+				remaining.RemoveAt(weakestIndex);
 			}
-			return list2;
+			return sorted;
 		}
 
 		public static int CompareTargetTodome(UnitData a, UnitData b)
@@ -1899,32 +1894,31 @@ namespace DataSet {
 
 		public int SetSelectTarget(DivisionData defdd, string targetStr, int myno, int targetNo, out DivisionData divTo, out List<UnitData> unitTo, SkillConfig.SkillBase.SkillTiming skillTiming)
 		{
-			int num = -1;
+			int targetIdx = -1;
 			divTo = new DivisionData();
 			unitTo = new List<UnitData>();
-			defdd.battle.targetBackUp = -1;
-			defdd.battle.changeTargetSkill = -1;
+			defdd.battle.targetBackUp = HDDataSetDef.NONINDEX;
+			defdd.battle.changeTargetSkill = HDDataSetDef.NONINDEX;
 			switch(targetStr) {
 				case "敵軍単体":
 				divTo = defdd;
-				num = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
+				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					num = this.TargetCheckSkill(defdd, myno, num, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
 				}
-				unitTo.Add(defdd.unit[num]);
+				unitTo.Add(defdd.unit[targetIdx]);
 				break;
 				case "敵軍一列":
 				divTo = defdd;
-				num = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
+				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					num = this.TargetCheckSkill(defdd, myno, num, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
 				}
-				unitTo.Add(defdd.unit[num]);
+				unitTo.Add(defdd.unit[targetIdx]);
 				// A row is slots 0 to 2 or 3 to 5; the primary target comes first in unitTo.
-				int enemyRow = (num > 2) ? 3 : 0;
-				divTo = defdd;
+				int enemyRow = (targetIdx > 2) ? 3 : 0;
 				for(int i = 0; i < 3; i++) {
-					if(defdd.CheckUnit(enemyRow + i) && enemyRow + i != num) {
+					if(defdd.CheckUnit(enemyRow + i) && enemyRow + i != targetIdx) {
 						unitTo.Add(defdd.unit[enemyRow + i]);
 					}
 				}
@@ -1932,29 +1926,29 @@ namespace DataSet {
 				case "敵軍全体":
 				case "敵軍陣営":
 				divTo = defdd;
-				num = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
+				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					num = this.TargetCheckSkill(defdd, myno, num, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
 				}
-				unitTo.Add(defdd.unit[num]);
-				for(int i = 0; i < 6; i++) {
-					if(defdd.CheckUnit(i) && i != num) {
+				unitTo.Add(defdd.unit[targetIdx]);
+				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
+					if(defdd.CheckUnit(i) && i != targetIdx) {
 						unitTo.Add(defdd.unit[i]);
 					}
 				}
 				break;
 				case "自軍単体":
 				divTo = this;
-				num = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
-				unitTo.Add(this.unit[num]);
+				targetIdx = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
+				unitTo.Add(this.unit[targetIdx]);
 				break;
 				case "自軍一列":
-				num = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
-				int ownRow = (num > 2) ? 3 : 0;
+				targetIdx = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
+				int ownRow = (targetIdx > 2) ? 3 : 0;
 				divTo = this;
-				unitTo.Add(this.unit[num]);
+				unitTo.Add(this.unit[targetIdx]);
 				for(int i = 0; i < 3; i++) {
-					if(this.CheckUnit(ownRow + i) && ownRow + i != num) {
+					if(this.CheckUnit(ownRow + i) && ownRow + i != targetIdx) {
 						unitTo.Add(this.unit[ownRow + i]);
 					}
 				}
@@ -1962,16 +1956,16 @@ namespace DataSet {
 				case "自軍全体":
 				case "自軍陣営":
 				divTo = this;
-				num = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
-				unitTo.Add(this.unit[num]);
-				for(int i = 0; i < 6; i++) {
-					if(this.CheckUnit(i) && i != num) {
+				targetIdx = (targetNo == -1 || !this.CheckAlive(targetNo)) ? this.GetTarget(this.target) : targetNo;
+				unitTo.Add(this.unit[targetIdx]);
+				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
+					if(this.CheckUnit(i) && i != targetIdx) {
 						unitTo.Add(this.unit[i]);
 					}
 				}
 				break;
 			}
-			return num;
+			return targetIdx;
 		}
 
 		public List<bool> CheckAttackPattern(UnitData attud, List<int> attSkill, List<int> defSkill, ref List<bool> enableFlg2)
@@ -2061,13 +2055,13 @@ namespace DataSet {
 		public int SetSelectTarget(int attackUnit, DivisionData defdd, int targetNo, out DivisionData divTo, out List<UnitData> unitTo)
 		{
 			UnitData attacker = this.CheckUnit(attackUnit) ? this.unit[attackUnit] : null;
-			bool friendlyAttack = attacker != null ? attacker.CheckFriendlyAttack() : false;
+			bool friendlyAttack = attacker != null && attacker.CheckFriendlyAttack();
 			int requested = friendlyAttack ? -1 : targetNo;
 			divTo = new DivisionData();
 			unitTo = new List<UnitData>();
 			divTo = friendlyAttack ? this : defdd;
-			divTo.battle.targetBackUp = -1;
-			divTo.battle.changeTargetSkill = -1;
+			divTo.battle.targetBackUp = HDDataSetDef.NONINDEX;
+			divTo.battle.changeTargetSkill = HDDataSetDef.NONINDEX;
 			// A friendly attack ignores the requested target and picks a random living ally.
 			// Otherwise a missing or dead requested target falls back to GetTarget using this
 			// division's target setting.
@@ -2090,10 +2084,8 @@ namespace DataSet {
 					// Slots 0 to 2 and 3 to 5 form two rows. Here opposite is the same column in
 					// the other row, for example 1 gives 4 and 5 gives 2.
 					opposite = (targetIdx > 2) ? (targetIdx - 3) : (targetIdx + 3);
-					int mode;
-					int patternMode = this.CheckAttackPatternMode(attackSkill, defenceSkill);
-					attacker.battle.CheckAttackPatternMode = patternMode;
-					mode = patternMode;
+					int mode = this.CheckAttackPatternMode(attackSkill, defenceSkill);
+					attacker.battle.CheckAttackPatternMode = mode;
 					attacker.SetCheckAttackSkill(enableFlg2, (HDDataSetDef.ENUMCHECKATTACKSKILL)mode);
 					switch(mode) {
 						case 6:
@@ -2140,7 +2132,7 @@ namespace DataSet {
 			this.battle.CalcR005 = 0;
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckAlive(i)) {
-					list.AddRange((IEnumerable<string>)this.unit[i].skills.skills.BattlePaySkillExecCalc(this, this, this.unit[i]));
+					list.AddRange(this.unit[i].skills.skills.BattlePaySkillExecCalc(this, this, this.unit[i]));
 					this.battle.CalcR005 += this.unit[i].battle.CalcR005;
 				}
 			}
@@ -2203,7 +2195,7 @@ namespace DataSet {
 					DivisionData divTo;
 					List<UnitData> unitTo;
 					this.SetSelectTarget(defdd, effect.target, this.tactics.user, targetNo, out divTo, out unitTo, skillTiming);
-					skill.setBase((object)this, (object)divTo, (object)this.unit[this.tactics.user], (object[])unitTo.ToArray(), SkillConfig.SkillBase.MAXCOUNT, effect.power);
+					skill.setBase(this, divTo, this.unit[this.tactics.user], unitTo.ToArray(), SkillConfig.SkillBase.MAXCOUNT, effect.power);
 					skill.SetDominion(this.dominions);
 					skill.SetTiming(skillTiming);
 					skill.SetAttribute(effect.attribute);
@@ -2261,7 +2253,7 @@ namespace DataSet {
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckAlive(i)) {
 					this.unit[i].battle.CalcR005 = 0;
-					this.unit[i].skills.skills.BattleSkillExecCalc("R005", this, (DivisionData)null, this.unit[i], (List<UnitData>)null);
+					this.unit[i].skills.skills.BattleSkillExecCalc("R005", this, null, this.unit[i], null);
 					this.battle.CalcR005 += this.unit[i].battle.CalcR005;
 				}
 			}
@@ -2301,25 +2293,25 @@ namespace DataSet {
 		{
 			// The scale halves for each difficulty step above 1: difficulty 1 gives 1x, difficulty
 			// 3 gives 0.25x.
-			float num = 1f / (float)System.Math.Pow(2d, (double)(GameDatas.Instance.userData.gameData.difficulty - 1));
-			return (int)(wkexp * num * magni * x);
+			float scale = 1f / (float)System.Math.Pow(2d, (double)(GameDatas.Instance.userData.gameData.difficulty - 1));
+			return (int)(wkexp * scale * magni * x);
 		}
 
 		public int GetEXP(DivisionData defdd, int result, ref int outDivExp, ref List<int> outUnitExp)
 		{
 			Debug.Log("取得経験値算出");
-			// A result of 3 with no rounds fought yields no experience and leaves outDivExp and
+			// A retreat (LOSE_ESCAPE) with no rounds fought yields no experience and leaves outDivExp and
 			// outUnitExp untouched.
-			if(result == 3 && this.gamedata.roundCount == 0) {
+			if(result == (int)HDDataSetDef.ENUMRESULT0.LOSE_ESCAPE && this.gamedata.roundCount == 0) {
 				return 0;
 			}
 			int exp = 0;
 			List<int> counts = HDDataSetDef.SetInitialize<System.Int32>(2, 0);
 			List<int> levels = HDDataSetDef.SetInitialize<System.Int32>(2, 0);
-			List<int> unitLevels = HDDataSetDef.SetInitialize<System.Int32>(6, -1);
-			List<int> unitExps = HDDataSetDef.SetInitialize<System.Int32>(6, -1);
-			List<Double> rates = HDDataSetDef.SetInitialize<Double>(6, (Double)1f);
-			outUnitExp = HDDataSetDef.SetInitialize<System.Int32>(6, 0);
+			List<int> unitLevels = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
+			List<int> unitExps = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
+			List<Double> rates = HDDataSetDef.SetInitialize<Double>(HDDataSetDef.DIVISIONDATA_DIVS, (Double)1f);
+			outUnitExp = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
 			for(int i = 0; i < defdd.divs.Length; i++) {
 				if(defdd.CheckUnit(i)) {
 					// Experience comes from damage dealt, weighted by the square root of cost: 100
@@ -2354,7 +2346,7 @@ namespace DataSet {
 				if(unitLevels[i] == -1) {
 					continue;
 				}
-				outUnitExp[i] = this.GetLevelDiff((int)(double)((Double)(float)exp * rates[i]), 1, 1f + GameDatas.Instance.userData.Flags[131] / 100f);
+				outUnitExp[i] = this.GetLevelDiff((int)((Double)(float)exp * rates[i]), 1, 1f + GameDatas.Instance.userData.Flags[131] / 100f);
 				outUnitExp[i] = this.GetPersonalEXP(unitLevels[i], unitExps[i], levels[1], outUnitExp[i]);
 				this.unit[i].exp += outUnitExp[i];
 			}
@@ -2500,7 +2492,7 @@ namespace DataSet {
 
 		public int GetH001()
 		{
-			int num = 0;
+			int maxPower = 0;
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckAlive(i)) {
 					List<SkillConfig.SkillBase> list = this.unit[i].skills.skills.GetSkillId(new string[]
@@ -2509,10 +2501,10 @@ namespace DataSet {
 					});
 					list.RemoveAll(skill => !skill.execActive);
 					int power = list.Sum(skill => skill.power);
-					num = (power > num) ? power : num;
+					maxPower = (power > maxPower) ? power : maxPower;
 				}
 			}
-			return num;
+			return maxPower;
 		}
 
 		public void SetExecActiveAll()
@@ -2601,7 +2593,7 @@ namespace DataSet {
 		public void GetTacticsDataAll(out List<TacticsData> allLst, out List<int> cntLst, bool checkLevel)
 		{
 			allLst = new List<TacticsData>();
-			cntLst = HDDataSetDef.SetInitialize<System.Int32>(6, 0);
+			cntLst = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				List<TacticsData> tacticsData = this.GetTacticsData(i, checkLevel);
 				allLst.AddRange(tacticsData);
@@ -2612,10 +2604,10 @@ namespace DataSet {
 		public int SelectTacticsData(out TacticsData tacticsdat)
 		{
 			List<TacticsData> list;
-			List<int> list2;
-			int num = HDDataSetDef.NONINDEX;
+			List<int> unitCounts;
+			int unitIdx = HDDataSetDef.NONINDEX;
 			tacticsdat = null;
-			bool flag = false;
+			bool selected = false;
 			// A positive move is the percent chance to use the leader's tactics. A negative move
 			// passes its absolute value as the per-unit roll to the cost-ordered pick. Otherwise,
 			// or on failure, the choice is random among all units.
@@ -2624,32 +2616,32 @@ namespace DataSet {
 					int rand = UnityEngine.Random.Range(0, 100);
 					if(rand < this.move) {
 						tacticsdat = list[UnityEngine.Random.Range(0, list.Count)];
-						num = this.leader;
-						flag = true;
+						unitIdx = this.leader;
+						selected = true;
 					}
 				}
 			} else if(this.move < 0) {
-				if((num = this.GetTacticsDataUnitCost(System.Math.Abs(this.move), out tacticsdat)) > -1) {
-					flag = true;
+				if((unitIdx = this.GetTacticsDataUnitCost(System.Math.Abs(this.move), out tacticsdat)) > -1) {
+					selected = true;
 				}
 			}
-			if(!flag) {
-				this.GetTacticsDataAll(out list, out list2, true);
+			if(!selected) {
+				this.GetTacticsDataAll(out list, out unitCounts, true);
 				// Draws one index across all units' tactics and walks the per-unit counts to find
 				// the owner. For example counts {2,0,3} with draw 3 select unit 2. The returned
-				// entry is list[num3], the original draw.
-				int num2 = UnityEngine.Random.Range(0, list.Count);
-				int num3 = num2;
+				// entry is list[draw], the original draw.
+				int remaining = UnityEngine.Random.Range(0, list.Count);
+				int draw = remaining;
 				for(int i = 0; i < this.divs.Length; i++) {
-					if(list2[i] > 0 && num2 < list2[i]) {
-						tacticsdat = list[num3];
-						num = i;
+					if(unitCounts[i] > 0 && remaining < unitCounts[i]) {
+						tacticsdat = list[draw];
+						unitIdx = i;
 						break;
 					}
-					num2 -= list2[i];
+					remaining -= unitCounts[i];
 				}
 			}
-			return num;
+			return unitIdx;
 		}
 
 		public bool SetSelectTactics(DivisionData defdd)
@@ -2661,9 +2653,9 @@ namespace DataSet {
 				Debug.Log(tacticsData.name);
 			}
 			if(this.tacticsdata != null && this.tacticsdata.Count > 0 && tacticsData != null && unitIdx > HDDataSetDef.NONINDEX) {
-				int num = this.tacticsdata.FindIndex(tds => tds.id == tacticsData.id);
+				int tacticsDataIndex = this.tacticsdata.FindIndex(tds => tds.id == tacticsData.id);
 				if(unitIdx > HDDataSetDef.NONINDEX) {
-					this.SetTacticsData(unitIdx, num, HDDataSetDef.ENUMTACTICSDATASETTIMING.チャージ後即発動, false, defdd);
+					this.SetTacticsData(unitIdx, tacticsDataIndex, HDDataSetDef.ENUMTACTICSDATASETTIMING.チャージ後即発動, false, defdd);
 					result = true;
 				}
 			}
@@ -2758,7 +2750,7 @@ namespace DataSet {
 
 		public string GetLeaderImage()
 		{
-			if(this._leader != -1) {
+			if(this._leader != HDDataSetDef.NONLEADER) {
 				return this.unit[this._leader].image1[4];
 			}
 			return null;
@@ -2859,20 +2851,20 @@ namespace DataSet {
 		public List<string> GetEncountScript(ref List<int> no)
 		{
 			List<string> list = new List<string>();
-			bool flag = true;
+			bool searching = true;
 			do
 			{
 				// This loops until a random slot holds a unit, so it never returns for an empty
 				// division.
-				int num = UnityEngine.Random.Range(0, 6);
-				if(this.CheckUnit(num)) {
-					list.Add(this.unit[num].unique);
-					list.Add(this.unit[num].unitDatas.attack[CoreSystem.TextResource.iMode(0, 3)]);
-					no.Add(num);
-					this.unit[num].battle.encMag = 1.25f;
-					flag = false;
+				int slot = UnityEngine.Random.Range(0, HDDataSetDef.DIVISIONDATA_DIVS);
+				if(this.CheckUnit(slot)) {
+					list.Add(this.unit[slot].unique);
+					list.Add(this.unit[slot].unitDatas.attack[CoreSystem.TextResource.iMode(0, 3)]);
+					no.Add(slot);
+					this.unit[slot].battle.encMag = 1.25f;
+					searching = false;
 				}
-			} while(flag);
+			} while(searching);
 			return list;
 		}
 
@@ -2934,16 +2926,16 @@ namespace DataSet {
 		public void AddInvasionRate()
 		{
 			// An ai of -6 or lower, or being off the map, stops invasion progress.
-			if(this.enemyDivision.ai <= -6 || this.position == -1) {
+			if(this.enemyDivision.ai <= -6 || this.position == HDDataSetDef.NONPOSITION) {
 				return;
 			}
 			int corpsCount = GameDatas.Instance.userData.fieldMap.mapBase[this.position].GetCorpsCount();
-			Double num = (Double)(float)(this.gamedata.difficulty + this.enemyDivision.ai);
-			Double num2 = (Double)(0.75 + corpsCount * 0.05);
+			Double difficultyFactor = (Double)(float)(this.gamedata.difficulty + this.enemyDivision.ai);
+			Double corpsFactor = (Double)(0.75 + corpsCount * 0.05);
 			// The rate scales with remaining health times 1.1. For example difficulty 2, ai 1, 3
 			// corps and full HP give 3 * 0.9 * 1.1 = 2.97, which truncates to 2.
-			Double num3 = (Double)(this.HPALL * 1.1 / this.HPMAXALL);
-			this.progress += (int)(double)(num * num2 * num3);
+			Double healthFactor = (Double)(this.HPALL * 1.1 / this.HPMAXALL);
+			this.progress += (int)(difficultyFactor * corpsFactor * healthFactor);
 		}
 
 		public void InitInvasionRate()
@@ -3016,12 +3008,12 @@ namespace DataSet {
 
 		public void SwitchUnit(int suidx, int duidx)
 		{
-			int num = Array.FindIndex<int>(this.divs, idx => idx == suidx);
+			int divsIdx = Array.FindIndex<int>(this.divs, idx => idx == suidx);
 			UnitData dat = (duidx > HDDataSetDef.NONINDEX && duidx < this.unitdata.Count) ? this.unitdata[duidx] : null;
-			if(num > HDDataSetDef.NONINDEX && dat != null) {
+			if(divsIdx > HDDataSetDef.NONINDEX && dat != null) {
 				int leader = this.leader;
-				dat.SetSwitch(this.unit[num]);
-				this.SetUnitPlayer(num, dat);
+				dat.SetSwitch(this.unit[divsIdx]);
+				this.SetUnitPlayer(divsIdx, dat);
 				this.SetLeader(leader, false);
 			}
 		}
