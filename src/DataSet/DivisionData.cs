@@ -332,7 +332,7 @@ namespace DataSet {
 			get
 			{
 				if(this._divs == null) {
-					this._divs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+					this._divs = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
 				}
 				return this._divs;
 			}
@@ -347,7 +347,7 @@ namespace DataSet {
 			get
 			{
 				if(this._divsBack == null) {
-					this._divsBack = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+					this._divsBack = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
 				}
 				return this._divsBack;
 			}
@@ -487,7 +487,7 @@ namespace DataSet {
 						this._image1[i] = this._image1[i] == null ? HDDataSetDef.NULL : this._image1[i];
 					}
 				} else {
-					this._image1 = HDDataSetDef.SetInitialize<System.String>(HDDataSetDef.DIVISIONDATA_IMAGE1, HDDataSetDef.NULL);
+					this._image1 = HDDataSetDef.SetInitialize<string>(HDDataSetDef.DIVISIONDATA_IMAGE1, HDDataSetDef.NULL);
 				}
 				return this._image1;
 			}
@@ -604,8 +604,8 @@ namespace DataSet {
 			this._reinforcements = HDDataSetDef.MINREINFORCEMENTS;
 			this._target = HDDataSetDef.MINTARGET;
 			this._dominion = HDDataSetDef.MINDOMINION;
-			this._divs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
-			this._divsBack = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+			this._divs = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+			this._divsBack = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
 			this._trick = HDDataSetDef.SetInitialize<SkillData>(HDDataSetDef.DIVISIONDATA_TRICK);
 			this._force = HDDataSetDef.MINFORCE;
 			this._progress = HDDataSetDef.MINPROGRESS;
@@ -613,7 +613,7 @@ namespace DataSet {
 			this._state = HDDataSetDef.MINSTATE;
 			this._stage = false;
 			this._enable = false;
-			this._image1 = HDDataSetDef.SetInitialize<System.String>(HDDataSetDef.DIVISIONDATA_IMAGE1, HDDataSetDef.NULL);
+			this._image1 = HDDataSetDef.SetInitialize<string>(HDDataSetDef.DIVISIONDATA_IMAGE1, HDDataSetDef.NULL);
 			this._tactics = new TacticalData();
 			this._battle = new DivisionDataBattle();
 		}
@@ -632,8 +632,8 @@ namespace DataSet {
 			this._reinforcements = dat.reinforcements;
 			this._target = dat.target;
 			this._dominion = dat.dominion;
-			this._divs = dat.divs.Clone() as Int32[];
-			this._divsBack = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+			this._divs = dat.divs.Clone() as int[];
+			this._divsBack = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
 			this._trick = new List<SkillData>();
 			// unit reads this._divs, already copied above, so the leader lookup sees the new
 			// roster.
@@ -648,7 +648,7 @@ namespace DataSet {
 			this._state = dat.state;
 			this._stage = dat.stage;
 			this._enable = dat.enable;
-			this._image1 = new List<String>(dat.image1);
+			this._image1 = new List<string>(dat.image1);
 			this._tactics = dat.tactics.Clone() as TacticalData;
 			this._battle = dat.battle.Clone() as DivisionDataBattle;
 			this.SetUnitDivision();
@@ -659,7 +659,7 @@ namespace DataSet {
 			dat.unique = this._unique;
 			dat.leader = this._leader;
 			dat.target = this._target;
-			dat.divs = this._divs.Clone() as Int32[];
+			dat.divs = this._divs.Clone() as int[];
 			dat.strategy = this._strategy;
 			dat.state = this._state;
 			dat.tactics = this._tactics.Clone() as TacticalData;
@@ -670,7 +670,7 @@ namespace DataSet {
 			this._unique = dat.unique;
 			this._leader = dat.leader;
 			this._target = dat.target;
-			this._divs = dat.divs.Clone() as Int32[];
+			this._divs = dat.divs.Clone() as int[];
 			this._trick = new List<SkillData>();
 			if(this._leader != HDDataSetDef.NONLEADER) {
 				foreach(SkillData skillData in this.unit[this._leader].trick) {
@@ -714,7 +714,7 @@ namespace DataSet {
 			this._reinforcements = dat.reinforcements;
 			this._target = 0;
 			this._dominion = dat.dominion;
-			this._divs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
+			this._divs = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX).ToArray();
 			for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
 				this._divs[i] = GameDatas.Instance.userData.UnitData.enemy.FindIndex(ud => ud.division == this._index && ud.location == i);
 			}
@@ -724,7 +724,7 @@ namespace DataSet {
 			this._state = dat.role;
 			this._stage = true;
 			this._enable = true;
-			this._image1 = new List<String>(dat.image1);
+			this._image1 = new List<string>(dat.image1);
 			this._tactics = new TacticalData();
 			this._battle = new DivisionDataBattle();
 			this.SetUnitDivision();
@@ -840,7 +840,7 @@ namespace DataSet {
 		public int BTL_CalcTrickSkillPower()
 		{
 			List<CalcTrickSkillList> list = HDDataSetDef.SetInitialize<CalcTrickSkillList>(HDDataSetDef.STRF001007.Count);
-			List<int> powers = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.STRF001007.Count, 0);
+			List<int> powers = HDDataSetDef.SetInitialize<int>(HDDataSetDef.STRF001007.Count, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					for(int j = 0; j < HDDataSetDef.STRF001007.Count; j++) {
@@ -863,7 +863,7 @@ namespace DataSet {
 		public List<int> BTL_CalcTrickSkillT039()
 		{
 			List<CalcTrickSkillList> list = HDDataSetDef.SetInitialize<CalcTrickSkillList>(HDDataSetDef.STRT039.Count);
-			List<int> counts = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.ITEMRARECOUNT, 0);
+			List<int> counts = HDDataSetDef.SetInitialize<int>(HDDataSetDef.ITEMRARECOUNT, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					for(int j = 0; j < HDDataSetDef.STRT039.Count; j++) {
@@ -922,10 +922,10 @@ namespace DataSet {
 		public object Clone()
 		{
 			DivisionData divisionData = this.MemberwiseClone() as DivisionData;
-			divisionData._divs = this._divs.Clone() as Int32[];
-			divisionData._divsBack = this.divsBack.Clone() as Int32[];
+			divisionData._divs = this._divs.Clone() as int[];
+			divisionData._divsBack = this.divsBack.Clone() as int[];
 			divisionData._trick = new List<SkillData>(this.trick);
-			divisionData._image1 = new List<String>(this._image1);
+			divisionData._image1 = new List<string>(this._image1);
 			divisionData._tactics = this._tactics.Clone() as TacticalData;
 			divisionData._battle = this._battle.Clone() as DivisionDataBattle;
 			return divisionData;
@@ -978,7 +978,7 @@ namespace DataSet {
 
 		public List<int> GetStatusAll()
 		{
-			List<int> list = HDDataSetDef.SetInitialize<System.Int32>(6, 0);
+			List<int> list = HDDataSetDef.SetInitialize<int>(6, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					List<int> status = this.unit[i].GetStatus();
@@ -1102,7 +1102,7 @@ namespace DataSet {
 			bool leaderMoved = false;
 			bool userMoved = false;
 			if(newSlot > 0) {
-				List<int> oldDivs = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX);
+				List<int> oldDivs = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, HDDataSetDef.NONINDEX);
 				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
 					oldDivs[i] = this.divs[i];
 				}
@@ -1189,10 +1189,10 @@ namespace DataSet {
 		public void SetUnitPlayerEx(int divsIndex, UnitData ud)
 		{
 			UnitDataControl unitData = GameDatas.Instance.userData.UnitData;
-			System.Int32 displacedUnitIndex = HDDataSetDef.NONINDEX;
-			System.Int32 oldLocation = -1;
-			System.Int32 oldDivisionIndex = HDDataSetDef.NONDIVISION;
-			System.Int32 oldLeader = this.leader;
+			int displacedUnitIndex = HDDataSetDef.NONINDEX;
+			int oldLocation = -1;
+			int oldDivisionIndex = HDDataSetDef.NONDIVISION;
+			int oldLeader = this.leader;
 			if(ud.division != HDDataSetDef.NONDIVISION) {
 				oldDivisionIndex = ud.division;
 				oldLocation = ud.location;
@@ -1240,13 +1240,13 @@ namespace DataSet {
 			if(divsIndex0 == -1 || divsIndex1 == -1) {
 				return;
 			}
-			System.Int32 user = this.tactics.user;
+			int user = this.tactics.user;
 			if(user == divsIndex0) {
 				this.tactics.user = divsIndex1;
 			} else if(user == divsIndex1) {
 				this.tactics.user = divsIndex0;
 			}
-			System.Int32 num = this.divs[divsIndex0];
+			int num = this.divs[divsIndex0];
 			this.divs[divsIndex0] = this.divs[divsIndex1];
 			this.divs[divsIndex1] = num;
 			if(this.leader == divsIndex0) {
@@ -1370,9 +1370,9 @@ namespace DataSet {
 		{
 			// Timing and permanency survive removal, because RemoveUnit may clear tactics or
 			// reinit the division.
-			System.Int32 timing = this.tactics.timing;
-			System.Boolean permanency = this.tactics.permanency;
-			System.Int32 result = this.RemoveUnit(divsIndex);
+			int timing = this.tactics.timing;
+			bool permanency = this.tactics.permanency;
+			int result = this.RemoveUnit(divsIndex);
 			this.dominion = 1;
 			this.tactics.timing = timing;
 			this.tactics.permanency = permanency;
@@ -1904,7 +1904,7 @@ namespace DataSet {
 				divTo = defdd;
 				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<bool>(3, true));
 				}
 				unitTo.Add(defdd.unit[targetIdx]);
 				break;
@@ -1912,7 +1912,7 @@ namespace DataSet {
 				divTo = defdd;
 				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<bool>(3, true));
 				}
 				unitTo.Add(defdd.unit[targetIdx]);
 				// A row is slots 0 to 2 or 3 to 5; the primary target comes first in unitTo.
@@ -1928,7 +1928,7 @@ namespace DataSet {
 				divTo = defdd;
 				targetIdx = (targetNo == -1 || !defdd.CheckAlive(targetNo)) ? defdd.GetTarget(this.target) : targetNo;
 				if(skillTiming == SkillConfig.SkillBase.SkillTiming.ラウンド) {
-					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<System.Boolean>(3, true));
+					targetIdx = this.TargetCheckSkill(defdd, myno, targetIdx, HDDataSetDef.SetInitialize<bool>(3, true));
 				}
 				unitTo.Add(defdd.unit[targetIdx]);
 				for(int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++) {
@@ -1970,10 +1970,10 @@ namespace DataSet {
 
 		public List<bool> CheckAttackPattern(UnitData attud, List<int> attSkill, List<int> defSkill, ref List<bool> enableFlg2)
 		{
-			List<bool> list = HDDataSetDef.SetInitialize<System.Boolean>(3, true);
+			List<bool> list = HDDataSetDef.SetInitialize<bool>(3, true);
 			// A null enableFlg2 stays null, and the assignments below would then throw. Callers
 			// pass a non-null list so it is replaced by three false flags.
-			enableFlg2 = (enableFlg2 != null) ? HDDataSetDef.SetInitialize<System.Boolean>(3, false) : null;
+			enableFlg2 = (enableFlg2 != null) ? HDDataSetDef.SetInitialize<bool>(3, false) : null;
 			if(attSkill[0] > 0 && defSkill[0] == 0) {
 				list[2] = false;
 				enableFlg2[0] = true;
@@ -2040,7 +2040,7 @@ namespace DataSet {
 
 		public List<int> GetDeffenceSkillAll()
 		{
-			List<int> list = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.STRCHECKDEFENCESKILL.Count, 0);
+			List<int> list = HDDataSetDef.SetInitialize<int>(HDDataSetDef.STRCHECKDEFENCESKILL.Count, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckAlive(i)) {
 					List<int> defence = this.unit[i].skills.skills.GetDeffenceSkill();
@@ -2306,12 +2306,12 @@ namespace DataSet {
 				return 0;
 			}
 			int exp = 0;
-			List<int> counts = HDDataSetDef.SetInitialize<System.Int32>(2, 0);
-			List<int> levels = HDDataSetDef.SetInitialize<System.Int32>(2, 0);
-			List<int> unitLevels = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
-			List<int> unitExps = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
+			List<int> counts = HDDataSetDef.SetInitialize<int>(2, 0);
+			List<int> levels = HDDataSetDef.SetInitialize<int>(2, 0);
+			List<int> unitLevels = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
+			List<int> unitExps = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, -1);
 			List<Double> rates = HDDataSetDef.SetInitialize<Double>(HDDataSetDef.DIVISIONDATA_DIVS, (Double)1f);
-			outUnitExp = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
+			outUnitExp = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
 			for(int i = 0; i < defdd.divs.Length; i++) {
 				if(defdd.CheckUnit(i)) {
 					// Experience comes from damage dealt, weighted by the square root of cost: 100
@@ -2593,7 +2593,7 @@ namespace DataSet {
 		public void GetTacticsDataAll(out List<TacticsData> allLst, out List<int> cntLst, bool checkLevel)
 		{
 			allLst = new List<TacticsData>();
-			cntLst = HDDataSetDef.SetInitialize<System.Int32>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
+			cntLst = HDDataSetDef.SetInitialize<int>(HDDataSetDef.DIVISIONDATA_DIVS, 0);
 			for(int i = 0; i < this.divs.Length; i++) {
 				List<TacticsData> tacticsData = this.GetTacticsData(i, checkLevel);
 				allLst.AddRange(tacticsData);
@@ -2665,7 +2665,7 @@ namespace DataSet {
 
 		public List<bool> DelAilment2All()
 		{
-			List<bool> list = HDDataSetDef.SetInitialize<System.Boolean>(this.divs.Length, false);
+			List<bool> list = HDDataSetDef.SetInitialize<bool>(this.divs.Length, false);
 			for(int i = 0; i < this.divs.Length; i++) {
 				if(this.CheckUnit(i)) {
 					list[i] = this.unit[i].skills.skills.DelAilment2();
