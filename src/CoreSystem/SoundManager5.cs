@@ -5,7 +5,7 @@ namespace CoreSystem
 {
 	public class SoundManager5 : Singleton<SoundManager5>
 	{
-		public string system;	// the last system sound played
+		public string system;	// the last one-shot sound played
 		public string atoms;	// the looping sound playing, null when stopped
 
 		public void PlaySystem( string cue )

@@ -102,7 +102,7 @@ namespace DataSet
 			ret.G001005Units = new List<int>( this.G001005Units );
 			ret.J001007 = new List<int>( this.J001007 );
 			ret.J001007Units = new List<int>( this.J001007Units );
-			return	(object)ret;
+			return	ret;
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace DataSet
 			DivisionDataSet ret = (DivisionDataSet)this.MemberwiseClone();
 			ret.image1 = new List<string>( this.image1 );
 			ret.divs = this.divs.ConvertAll( d => new DivisionUnitSet { name = d.name, id = d.id, level = d.level, items = (int[])d.items.Clone() } );
-			return	(object)ret;
+			return	ret;
 		}
 	}
 }

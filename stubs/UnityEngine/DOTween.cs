@@ -1,5 +1,5 @@
 // Stand-in for the DOTween library: the game's scripts only import its namespace.
 namespace DG.Tweening
 {
-	public static class DOTweenNamespace {}
+	public static class DOTween {}
 }

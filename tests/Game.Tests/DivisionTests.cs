@@ -24,7 +24,7 @@ public class DivisionTests
 	{
 		DivisionData d = GameDatas.Instance.userData.Divisions.player[0];
 		d.index = 0;
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < HDDataSetDef.DIVISIONDATA_DIVS; i++)
 		{
 			d.SetUnitPlayer(i, P("m950" + i));
 		}

@@ -66,8 +66,8 @@ public class UnitRosterTests
 		c.Heal(50f);
 		Assert.Equal(new[] { 160, 65, 0 }, new[] { a.HP, s.HP, r.HP });
 
-		ud.forceData.resource[4].add = 20;
-		ud.forceData.resource[5].add = 40;
+		ud.forceData.resource[(int)RESOURCE.CURE].add = 20;
+		ud.forceData.resource[(int)RESOURCE.EXP].add = 40;
 		ud.gameData.difficulty = 2;
 		ud.gameData.turn = 16;
 		pl[3].hp.now = 50;
@@ -85,7 +85,7 @@ public class UnitRosterTests
 		b.ranking.kill = 2;
 		List<string> top = c.UnitRankingSort(HDDataSetDef.ENUMUNITRANKING.攻撃ダメージ);
 		Assert.Equal(new[] { "1", b.unique, "80", "0", a.unique, "50" }, top.Take(6));
-		Assert.Equal(new[] { 30, 6 * 3 }, new[] { top.Count, top.FindIndex(t => t == HDDataSetDef.NULL) });
+		Assert.Equal(new[] { HDDataSetDef.RANKINGCOUNT, 6 * 3 }, new[] { top.Count, top.FindIndex(t => t == HDDataSetDef.NULL) });
 		Assert.Equal("30", c.UnitRankingSort(HDDataSetDef.ENUMUNITRANKING.反撃ダメージ)[2]);
 		Assert.Equal(new[] { "2", "1" }, new[] { 2, 5 }.Select(i => c.UnitRankingSort(HDDataSetDef.ENUMUNITRANKING.撃破数)[i]));
 

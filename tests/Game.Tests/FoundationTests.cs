@@ -3,7 +3,7 @@ using CoreSystem;
 using DataSet;
 using Xunit;
 
-public class FoundationJobsTests
+public class FoundationTests
 {
 	[Fact]
 	public void AbilityStats()
