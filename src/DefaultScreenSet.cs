@@ -20,7 +20,7 @@ public class DefaultScreenSet
   /// lookups below cannot hit null.
   /// </summary>
   [System.Runtime.Serialization.OnDeserialized]
-  internal void OnDeserializingMethod(System.Runtime.Serialization.StreamingContext context)
+  internal void OnDeserializedMethod(System.Runtime.Serialization.StreamingContext context)
   {
     screenFlag = screenFlag ?? new List<string>();
   }

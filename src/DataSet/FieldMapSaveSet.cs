@@ -73,7 +73,7 @@ namespace DataSet
         /// クラスの再構築
         /// </summary>
         [System.Runtime.Serialization.OnDeserializedAttribute]
-        internal void OnDeserializingMethod(System.Runtime.Serialization.StreamingContext context)
+        internal void OnDeserializedMethod(System.Runtime.Serialization.StreamingContext context)
         {
             // 地形はシリアライザから除外して、都市の地形登録を再構築
             geographData = BinaryLoad.ReadDataSet<GeographDataSet>();
