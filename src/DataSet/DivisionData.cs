@@ -1165,7 +1165,6 @@ namespace DataSet {
 
 		public void SetUnit(int divsIndex, UnitData ud)
 		{
-			UnitDataControl unitData = GameDatas.Instance.userData.UnitData;
 			if(this.CheckUnit(divsIndex)) {
 				this.RemoveUnit(divsIndex, false);
 			}
@@ -1176,7 +1175,6 @@ namespace DataSet {
 
 		public void SetUnitPlayer(int divsIndex, UnitData ud)
 		{
-			UnitDataControl unitData = GameDatas.Instance.userData.UnitData;
 			if(this.CheckUnit(divsIndex)) {
 				this.RemoveUnit(divsIndex, false);
 			}
@@ -1188,7 +1186,6 @@ namespace DataSet {
 
 		public void SetUnitPlayerEx(int divsIndex, UnitData ud)
 		{
-			UnitDataControl unitData = GameDatas.Instance.userData.UnitData;
 			int displacedUnitIndex = HDDataSetDef.NONINDEX;
 			int oldLocation = -1;
 			int oldDivisionIndex = HDDataSetDef.NONDIVISION;
