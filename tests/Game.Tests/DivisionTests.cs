@@ -151,7 +151,7 @@ public class DivisionTests
 		Assert.Equal(new[] { 3, 0 }, new[] { e.AttackTarget(2), e.AttackTarget(0) });
 		// one living unit is found wherever the random scan starts
 		DivisionData one = new DivisionData(p);
-		Array.Fill(one.divs, -1, 0, 5);
+		Array.Fill(one.divs, HDDataSetDef.NONINDEX, 0, 5);
 		Assert.All(Enumerable.Range(0, 60), i => Assert.Equal(5, one.GetTargetRandom()));
 
 		DivisionData to;
